@@ -1,0 +1,29 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class GetEnemys : MonoBehaviour {
+	private NPClv9 script;
+	public GameObject BQ;
+	List<GameObject> list = new List<GameObject>();
+
+	void Awake () {
+		script = GetComponent<NPClv9>();
+		if(BQ != null)
+		{
+			for(int i = 0; i < BQ.transform.childCount; i++)
+			{
+				Transform o =  BQ.transform.GetChild(i);
+				for(int j = 0; j < o.childCount; j++)
+				{
+					GameObject fr = o.GetChild(j).gameObject;
+					string name = fr.name.ToLower();
+					if(!name.Contains("spider") && !name.Contains("fire") && !name.Contains("fire") && !name.Contains("bossbeetle") && !name.Contains("eggalien"))
+					{
+						list.Add(fr);
+					}
+				}
+			}
+			script.enemys = list.ToArray();
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Tiled2Unity
+{
+    // A layer containing tiles that make up the level
+    public class TileLayer : Layer
+    {
+    }
+}

@@ -2,6 +2,7 @@
 // the example host and the tests: run frames, press keys, keep prefabs out of the scene, register what
 // Resources.Load finds, build objects that wake together as a scene's do, and reset everything.
 using System;
+using System.Linq;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -69,6 +70,9 @@ namespace UnityEngine
 			SceneManager.LoadScene(name);
 			SceneManager.LoadPending();
 		}
+
+		// The scene's objects of that name, inactive ones too.
+		public static GameObject[] FindAll(string name) => Engine.SceneObjects().Where(g => g.name == name).ToArray();
 
 		public static bool Send(GameObject target, string method, object arg = null) =>
 			Engine.Send(target, method, arg, SendMessageOptions.DontRequireReceiver);

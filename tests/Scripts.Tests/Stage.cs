@@ -5,7 +5,8 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test starts on a fresh stand-in engine with its own empty save file.
+// Each test starts on a fresh stand-in engine with its own empty save file, and builds its scenes with the
+// example host's scene code.
 public abstract class Stage : IDisposable
 {
 	protected Stage()
@@ -14,7 +15,17 @@ public abstract class Stage : IDisposable
 		Host.Reset();
 		Library.Myheart = 3;
 		Library.SavePosition = Vector3.zero;
+		Scenes.Install();
 	}
+
+	// Loads a scene as the player program does and runs its first frame.
+	protected static void Load(string scene)
+	{
+		Host.LoadScene(scene);
+		Host.Frames();
+	}
+
+	protected static GameObject Find(string name) => Scenes.Find(name);
 
 	public void Dispose() => File.Delete(Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS"));
 }

@@ -150,7 +150,7 @@ namespace UnityEngine
 		public void Play(string stateName, int layer = -1, float normalizedTime = 0)
 		{
 			state = stateName;
-			stateSince = Time.time - normalizedTime;
+			stateSince = Time.time - (float.IsInfinity(normalizedTime) ? 0 : normalizedTime);
 		}
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) =>
 			new AnimatorStateInfo { state = state, normalizedTime = (Time.time - stateSince) * speed };

@@ -52,6 +52,7 @@ public class Menus : MonoBehaviour {
 
 	public void Restart()
 	{
+		Time.timeScale = 1;
 		Library.Myheart = 3;
 		SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
 	}

@@ -253,9 +253,10 @@ public static class Scenes
 		Add<ADS>(camera);
 		if (fly)
 		{
+			// MainCamera keeps the view right of "Limit Right" and left of "Limit Left".
 			var limits = Obj("Limit Map").transform;
-			Box(Obj("Limit Left", limits, new Vector2(-10, 0)), 1, 20);
-			Box(Obj("Limit Right", limits, new Vector2(EndX, 0)), 1, 20);
+			Box(Obj("Limit Right", limits, new Vector2(-10, 0)), 1, 20);
+			Box(Obj("Limit Left", limits, new Vector2(EndX, 0)), 1, 20);
 			Box(Obj("Limit Top", limits, new Vector2(0, 12)), 100, 1);
 			Box(Obj("Limit Bottom", limits, new Vector2(0, -2)), 100, 1);
 		}
@@ -298,7 +299,7 @@ public static class Scenes
 
 		var sounds = Obj("Sound Effects");
 		Add<SoundEffects>(sounds).clips = Clips("effect", 4);
-		for (int i = 0; i < 3; i++) Add<AudioSource>(sounds);
+		for (int i = 0; i < 4; i++) Add<AudioSource>(sounds);
 		Picture("Life", null);
 		Picture("power", null);
 		Picture("power (1)", null);

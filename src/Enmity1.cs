@@ -57,6 +57,10 @@ public class Enmity1 : MonoBehaviour {
 	void Update () 
 	{
 		bool player = IsPlayer ();
+		if(hm.currentHealth <= 0)
+		{
+			player = false;
+		}
 		bool endpos = IsStart ();
 		if(IsEndPos() && !eh.Trase && !dldb)
 		{
@@ -122,10 +126,6 @@ public class Enmity1 : MonoBehaviour {
 				DefSpeed = -5;
 				Speed = transform.localScale.x * DefSpeed;
 			}
-		}
-		if(hm.currentHealth <= 0)
-		{
-			player = false;
 		}
 		if(endpos || eh.hit || dldb)
 		{

@@ -54,6 +54,10 @@ public class Enmity7 : MonoBehaviour
     {
         bool checkEndPos=isEndPos();
         bool checkPlayer=IsPlayer();
+        if(hm.currentHealth<=0)
+        {
+            checkPlayer=false;
+        }
         if(IsPlayer() && !checkEndPos && !delayPos){
             chase=true;
         }
@@ -94,10 +98,6 @@ public class Enmity7 : MonoBehaviour
             }
             
             }
-        }
-        if(hm.currentHealth<=0)
-        {
-            checkPlayer=false;
         }
         rig.velocity=new Vector2(Speed,rig.velocity.y);
         ani.SetFloat("Speed", Mathf.Abs(Speed));

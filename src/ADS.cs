@@ -54,6 +54,8 @@ public class ADS : MonoBehaviour {
 		if(Player!=null){
 			ctl = Player.GetComponent<Controller>();
 		}
+		InfoADS = GameObject.Find("Info Plus").GetComponent<Text>();
+		RequestADS();
 		StartCoroutine(CountTimeADS());
 	}
 
@@ -74,30 +76,69 @@ public class ADS : MonoBehaviour {
 	}
 
 	void RequestBanner(AdSize adsize = default(AdSize)){
+		bannerView = new BannerView(BannerID,adsize ?? AdSize.SmartBanner,AdPosition.Bottom);
+		bannerView.LoadAd(LoadRequest);
 	}
 
 	public void RequestADS(){
+		LoadRequest = new AdRequest.Builder().Build();
+		if(ShowBanner && IsMainScene){
+			RequestBanner();
+		}
+		if(ShowInterstitial){
+			RequestInterstitial();
+		}
 	}
 
 	public void RequestInterstitial(){
+		FullScreenAD = new InterstitialAd(InterstitialID);
+		FullScreenAD.LoadAd(LoadRequest);
 	}
 
 	public void UnityAdsRewardVideo(){
+		Advertisement.Show("rewardedVideo",new ShowOptions{resultCallback = HandleADResult});
 	}
 
 	private void HandleADResult(ShowResult result){
+		if(result == ShowResult.Finished){
+			FinishedADS();
+		}else{
+			ShowInfoADS("The video was not watched to the end !");
+		}
 	}
 
 	public void GetCoinsADS(){
+		IsRewardCoins = true;
+		UnityAdsRewardVideo();
 	}
 
 	void FinishedADS(){
+		if(IsRewardCoins){
+			IsRewardCoins = false;
+			Library.SetCoins(3000);
+			ShowInfoADS("You get 3000 coins !");
+			store.Buy();
+		}else{
+			CountRevival++;
+			Player.SetActive(true);
+			AudioListener.volume = Library.GetSound();
+			Library.heart = 1;
+			ctl.heart.text = string.Format("{0:00}",Library.heart);
+			ctl.PlusRevival(CountRevival >= NumberRevival);
+		}
 	}
 
 	void ShowInfoADS(string info){
+		InfoADS.text = info;
+		InfoADS.enabled = true;
+		if(closeInfoADS != null){
+			StopCoroutine(closeInfoADS);
+		}
+		closeInfoADS = StartCoroutine(CloseInfoADS());
 	}
 
 	IEnumerator CloseInfoADS(){
-		yield break;
+		yield return new WaitForSeconds(1);
+		InfoADS.enabled = false;
 	}
 }

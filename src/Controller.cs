@@ -63,7 +63,7 @@ public class Controller : MonoBehaviour
 
         bridges = GameObject.FindGameObjectsWithTag("Bridge");
 
-        if (SceneManager.GetActiveScene().name.Equals("Level13"))
+        if (SceneManager.GetActiveScene().name.Equals("level13"))
         {
             Warning.text = "you can use the fly, try to key UP.";
             Warning.enabled = true;

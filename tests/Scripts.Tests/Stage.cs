@@ -9,8 +9,11 @@ using Xunit;
 // example host's scene code.
 public abstract class Stage : IDisposable
 {
+	static readonly TextWriter console = Console.Out;
+
 	protected Stage()
 	{
+		Console.SetOut(console);
 		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt"));
 		Host.Reset();
 		Library.Myheart = 3;

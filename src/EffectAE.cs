@@ -159,7 +159,7 @@ public class EffectAE : MonoBehaviour
         HealthManager he = player.GetComponent<HealthManager>();
         int damage = 0;
 
-        if(we.CurrentDefAttack == -1)
+        if(index == -1)
         {
             damage = -(int)we.DameAD;
         }

@@ -14,7 +14,6 @@ namespace UnityEngine
 		public static float timeScale = 1;
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float fixedDeltaTime => Step;
 		internal static void Advance()
 		{
 			deltaTime = Step * timeScale;
@@ -86,8 +85,6 @@ namespace UnityEngine
 		internal static void Reload() => values = null;
 		public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) ? v : defaultValue;
 		public static void SetInt(string key, int value) => Values[key] = value;
-		public static bool HasKey(string key) => Values.ContainsKey(key);
-		public static void DeleteAll() => Values.Clear();
 		public static void Save() => File.WriteAllLines(Path, Values.Select(p => p.Key + "\t" + p.Value));
 	}
 
@@ -143,7 +140,6 @@ namespace UnityEngine
 			parameters[name] = true;
 			triggers.Add(name);
 		}
-		public void ResetTrigger(string name) => parameters[name] = false;
 		public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
 		public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0;
 		public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
@@ -187,7 +183,6 @@ namespace UnityEngine
 			playCount++;
 			playingUntil = Time.time + (clip != null ? clip.length : 0);
 		}
-		public void PlayOneShot(AudioClip oneShot) => playCount++;
 		public void Stop() => playingUntil = -1;
 	}
 
@@ -206,8 +201,6 @@ namespace UnityEngine
 		public bool HasProperty(string name) => properties.ContainsKey(name);
 		public void SetColor(string name, Color value) => properties[name] = value;
 		public Color GetColor(string name) => properties.TryGetValue(name, out var v) && v is Color c ? c : Color.black;
-		public void SetFloat(string name, float value) => properties[name] = value;
-		public float GetFloat(string name) => properties.TryGetValue(name, out var v) && v is float f ? f : 0;
 	}
 
 	public class Texture2D : Object

@@ -133,7 +133,6 @@ namespace UnityEngine
 
 		public static GameObject Find(string name) =>
 			Engine.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
-		public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
 		public static GameObject[] FindGameObjectsWithTag(string tag) =>
 			Engine.SceneObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
 	}
@@ -170,7 +169,6 @@ namespace UnityEngine
 				if (this is MonoBehaviour mb) Engine.EnabledChanged(mb);
 			}
 		}
-		public bool isActiveAndEnabled => isEnabled && owner.activeInHierarchy;
 	}
 
 	public class Transform : Component, IEnumerable
@@ -192,15 +190,12 @@ namespace UnityEngine
 			get => parentTransform == null ? localRotation : parentTransform.rotation * localRotation;
 			set => localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
 		}
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+		public Vector3 eulerAngles => rotation.eulerAngles;
 		public Vector3 position
 		{
 			get => parentTransform == null ? localPosition : parentTransform.TransformPoint(localPosition);
 			set => localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value);
 		}
-		public Vector3 right => rotation * Vector3.right;
-		public Vector3 up => rotation * Vector3.up;
-		public Vector3 forward => rotation * Vector3.forward;
 
 		public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 		public Vector3 InverseTransformPoint(Vector3 p)
@@ -273,10 +268,7 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 		public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(c => c == routine);
 		public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(c => c.routine == routine);
-		public void StopAllCoroutines() => Engine.StopCoroutines(c => c.owner == this);
 		public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
-		public void CancelInvoke() => Engine.CancelInvoke(this, null);
-		public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
 		public static void print(object message) => Debug.Log(message);
 	}
 

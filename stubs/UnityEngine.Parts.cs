@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's services and plain components: Time, Input and KeyCode, Debug, PlayerPrefs
-// (kept in a file), Application, Resources, Screen, Animator, audio, renderers, materials, sprites, particles
-// and Camera. Nothing is drawn or heard; each keeps the state the game's scripts set and read.
+// (kept in a file), Application, Resources, Screen, Animator, audio, renderers (each with its own copy of its
+// material), materials, sprites, particles and Camera. Nothing is drawn or heard; each keeps the state the game's
+// scripts set and read.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -223,7 +224,10 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public int sortingOrder;
-		public Material material;
+		Material given;
+		[NonSerialized] Material own;
+		// Its own copy of the material it was given, made on first read, as Unity does.
+		public Material material { get => own ??= given == null ? null : new Material(given); set { given = value; own = null; } }
 		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 	}
 

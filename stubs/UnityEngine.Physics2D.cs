@@ -1,6 +1,7 @@
-// Stand-in for the Unity engine's 2D physics: box and circle colliders as axis-aligned shapes, Rigidbody2D
-// moved by its velocity and gravity and stopped by solid colliders, trigger messages, and the Physics2D queries
-// the game's scripts make (OverlapCircle, Raycast, RaycastAll, BoxCast, BoxCastAll).
+// Stand-in for the Unity engine's 2D physics: box and circle colliders as axis-aligned shapes, every active
+// Rigidbody2D moved by its velocity (a dynamic one also by gravity, and stopped through its own solid colliders
+// by the others; a kinematic one never pushed), trigger messages, and the Physics2D queries the game's scripts
+// make (OverlapCircle, Raycast, RaycastAll, BoxCast, BoxCastAll).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -97,15 +98,15 @@ namespace UnityEngine
 		{
 			var colliders = Colliders();
 			var solids = colliders.Where(c => !c.isTrigger && !c.Dynamic).ToList();
-			var bodies = colliders.Select(c => c.attachedRigidbody).Where(b => b != null && !b.isKinematic).Distinct().ToList();
+			var bodies = Engine.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody2D>()).Where(b => !b.destroyed).ToList();
 			foreach (var body in bodies)
 			{
 				var v = body.velocity;
-				v.y += Gravity * body.gravityScale * dt;
+				if (!body.isKinematic) v.y += Gravity * body.gravityScale * dt;
 				if ((body.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) v.x = 0;
 				if ((body.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) v.y = 0;
 				body.transform.position += (Vector3)(v * dt);
-				foreach (var own in colliders.Where(c => !c.isTrigger && c.attachedRigidbody == body))
+				foreach (var own in colliders.Where(c => !c.isTrigger && !body.isKinematic && c.attachedRigidbody == body))
 					foreach (var solid in solids)
 						if (own.Live && solid.Live && Overlap(own, solid)) PushOut(body, own, solid, ref v);
 				body.velocity = v;

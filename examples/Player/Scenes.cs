@@ -179,7 +179,7 @@ public static class Scenes
 		var right = Obj("Right", player.transform, new Vector2(0.6f, 0));
 		var bottom = Obj("Bottom", player.transform, new Vector2(0, -1));
 		var groundFx = Obj("GroundFX", player.transform, new Vector2(0, -1.2f), null, "GroundFX");
-		Box(groundFx, 1, 0.2f);
+		Box(groundFx, 1, 0.2f, true);
 		groundFx.SetActive(false);
 
 		var ctl = Add<Controller>(player);

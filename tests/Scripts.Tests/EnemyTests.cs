@@ -141,7 +141,8 @@ public class EnemyTests : Stage
 		Assert.True(eh.Isdead && eh.CurrentHealth == 0 && Ani(f).GetCurrentAnimatorStateInfo(0).IsName("Dead"));
 		Send(f.gameObject, "frogDead");
 		Assert.False(f.GetComponent<BoxCollider2D>().enabled || f.GetComponent<CircleCollider2D>().enabled);
-		Assert.Equal(10, Rig(f).velocity.y);
+		Run(0.2f);
+		Assert.True(f.transform.position.y > 1);
 		Run(2);
 		Assert.True(f == null);
 	}

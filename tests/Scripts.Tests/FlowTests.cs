@@ -209,12 +209,15 @@ public class FlowTests : Stage
 	{
 		Load("level1");
 		var rock = Obj("Rock", null, new Vector2(-5, 2));
-		Add<Rigidbody2D>(rock).gravityScale = 0;
+		Add<Rigidbody2D>(rock).isKinematic = true;
 		Box(rock, 1, 0.5f);
 		var rw = Add<RockWalk>(rock);
 		(rw.TopBottom, rw.mask_endpos) = (true, LayerMask.GetMask("EndPos"));
 		foreach (var y in new[] { 4.5f, 0.5f }) Box(Obj("Rock End", null, new Vector2(-5, y), null, "EndPos"), 0.2f, 0.2f, true);
-		Host.Run(0.6f);
+		Player.transform.position = new Vector2(-5, 3.25f);
+		Host.Run(0.45f);
+		Assert.InRange(Player.transform.position.y - rock.transform.position.y, 1.1f, 1.3f);
+		Host.Run(0.15f);
 		Assert.Equal(-3, rw.Speed);
 		Host.Run(0.8f);
 		Assert.Equal(3, rw.Speed);
@@ -277,8 +280,10 @@ public class FlowTests : Stage
 	public void ChestWakesTheDragonThatCarriesThePlayerAndLeavesACheckpoint()
 	{
 		Load("level1");
+		Find("Ground").SetActive(false);
+		Box(Obj("Near", null, new Vector2(-8, -1.5f), "Ground", "Ground"), 8, 1);
 		var dragon = Obj("dragon", null, new Vector2(-6, 1.5f));
-		Add<Rigidbody2D>(dragon).gravityScale = 0;
+		Add<Rigidbody2D>(dragon).isKinematic = true;
 		var body = Box(dragon, 1, 1, true);
 		Box(dragon, 1, 3, true);
 		var speech = Obj("Speech", dragon.transform);
@@ -290,9 +295,12 @@ public class FlowTests : Stage
 
 		Touch(chest);
 		Assert.True(!body.isTrigger && chest == null && !speech.activeSelf);
-		Touch(dragon);
+		Player.transform.position = dragon.transform.position + new Vector3(0, 1.5f);
+		Host.Frames(2);
 		Assert.True(Player.GetComponent<Controller>().LockX);
-		Host.Run(1.5f);
+		Host.Run(0.8f);
+		Assert.True(Player.transform.position.x > -3.5f && Player.transform.position.y > 2.5f);
+		Host.Run(0.7f);
 		Assert.InRange(Player.transform.position.x - dragon.transform.position.x, -0.1f, 0.1f);
 		Assert.True(dragon.transform.position.x > 0);
 		Assert.True(body.isTrigger);
@@ -305,18 +313,21 @@ public class FlowTests : Stage
 	[Fact]
 	public void TileShowsInItsSliceOpacityIsSetAndTheImporterComplains()
 	{
-		MeshRenderer tile = null, layer = null;
+		MeshRenderer tile = null, layer = null, other = null;
 		Host.Build(() =>
 		{
 			tile = Add<MeshRenderer>(Obj("Tile"));
 			var anim = Add<TileAnimator>(tile.gameObject);
 			(anim.StartTime, anim.Duration, anim.TotalAnimationTime) = (0.2f, 0.2f, 0.6f);
 			layer = Add<MeshRenderer>(Obj("Layer"));
-			layer.material = new Material(Shader.Find("Tiled2Unity/Default"));
+			other = Add<MeshRenderer>(Obj("Other Layer"));
+			layer.material = other.material = new Material(Shader.Find("Tiled2Unity/Default"));
 			Add<TiledInitialShaderProperties>(layer.gameObject).InitialOpacity = 0.5f;
+			Add<TiledInitialShaderProperties>(other.gameObject);
 			Add<ImportBehaviour>(Obj("Map")).Tiled2UnityXmlPath = "Maps/level.xml";
 		});
 		Assert.Equal(new Color(1, 1, 1, 0.5f), layer.material.GetColor("_Color"));
+		Assert.Equal(Color.white, other.material.GetColor("_Color"));
 		var seen = new[] { 5, 10, 10, 20 }.Select(n => { Host.Frames(n); return tile.enabled; });
 		Assert.Equal(new[] { false, true, false, true }, seen);
 		Assert.Contains("ImportBehaviour based on 'Maps/level.xml' left in scene after importing. Check if import was successful and remove this object from scene Map", Debug.errors);

@@ -94,6 +94,9 @@ public class PlayerTests : Stage
 		Assert.Equal(y, P.transform.position.y);
 		Host.Hold(KeyCode.S, 0.1f);
 		Assert.True(P.transform.position.y < y - 0.5f);
+		Host.Hold(KeyCode.S, 2);
+		Host.Frames();
+		Assert.True(Ctl.IsGround() && !P.transform.Find("GroundFX").gameObject.activeSelf);
 
 		Load("level1");
 		Host.Hold(KeyCode.W, 0.1f);
@@ -153,7 +156,10 @@ public class PlayerTests : Stage
 		Host.Tap(KeyCode.J);
 		Event("HandleDames");
 		Assert.InRange(enemy.CurrentHealth, 300 - 173, 300 - 76);
-		Assert.NotNull(enemy.transform.Find("Health Bar/HM Text(Clone)"));
+		var number = enemy.transform.Find("Health Bar/HM Text(Clone)");
+		float low = number.position.y;
+		Host.Frames(5);
+		Assert.True(number.position.y > low + 0.5f);
 		Event("EndAttack");
 
 		Host.Tap(KeyCode.A);
@@ -229,11 +235,15 @@ public class PlayerTests : Stage
 		AtPlayer<Plus>("MP").PlusMP = true;
 		Host.Frames();
 		Assert.Equal(600, Pm.CurrentPower);
+		var enemy = Find("Enemy").GetComponent<EnmitysHealth>();
+		enemy.MinusHealth(1000, Vector2.zero);
+		Host.Frames(6);
+		Assert.True(Find("Coin(Clone)").transform.position.y > enemy.transform.position.y + 1);
 
 		AtPlayer<Plus>("Max").PlusMaxPower = true;
 		Host.Frames();
 		Assert.True(P.transform.Find("Max Power").gameObject.activeSelf);
-		Assert.Same(Ctl.MFullPower, P.GetComponent<SpriteRenderer>().material);
+		Assert.Same(Ctl.MFullPower.shader, P.GetComponent<SpriteRenderer>().material.shader);
 		Assert.Equal(1.5f, Ctl.PlusDame);
 		Assert.Equal(Library.HexColor("#00BFFFFF"), bar.color);
 		Assert.Equal(new[] { 0, 50, 100, 0, 100, 150, 500 }, cl.SkillPowers1);
@@ -243,7 +253,7 @@ public class PlayerTests : Stage
 		Assert.True(P.transform.Find("Max Power").gameObject.activeSelf);
 		Host.Run(0.6f);
 		Assert.False(P.transform.Find("Max Power").gameObject.activeSelf);
-		Assert.Same(Ctl.Mdefault, P.GetComponent<SpriteRenderer>().material);
+		Assert.Same(Ctl.Mdefault.shader, P.GetComponent<SpriteRenderer>().material.shader);
 		Assert.Equal(1, Ctl.PlusDame);
 		Assert.Equal(Library.HexColor("#FFB800FF"), bar.color);
 		Assert.Equal(new[] { 0, 50, 100, 0, 200, 300, 500 }, cl.SkillPowers1);
@@ -266,9 +276,10 @@ public class PlayerTests : Stage
 		Host.Frames();
 		wit.ChangedHealth(-1000);
 		Host.Frames();
+		var at = wit.transform.position;
 		Object.Destroy(wit.gameObject);
 		Host.Frames(2);
-		Assert.Equal(new Vector3(5, 0), Find("Dropped(Clone)").transform.position);
+		Assert.Equal(at, Find("Dropped(Clone)").transform.position);
 		Assert.Null(Find("Heart"));
 	}
 

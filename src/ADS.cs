@@ -121,6 +121,7 @@ public class ADS : MonoBehaviour {
 		}else{
 			CountRevival++;
 			Player.SetActive(true);
+			Player.transform.position = Library.SavePosition;
 			AudioListener.volume = Library.GetSound();
 			Library.heart = 1;
 			ctl.heart.text = string.Format("{0:00}",Library.heart);

@@ -118,7 +118,7 @@ public class Bullets : MonoBehaviour
 
     void OnTriggerExit2D(Collider2D other)
     {
-        IsDerectionPlayer = other.CompareTag("Player");
+        IsDerectionPlayer &= !other.CompareTag("Player");
     }
 
     //Handle Dème

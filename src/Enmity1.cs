@@ -97,7 +97,7 @@ public class Enmity1 : MonoBehaviour {
 			eh.Trase = false;
 			Delay_direction = true;
 				DefSpeed = -5;
-				Speed = DefSpeed;
+				Speed = DefSpeed * transform.localScale.x;
 				ani.SetBool("Runing",false);
 
 			}

@@ -60,11 +60,13 @@ public class AdsTests : PlayerStage
 			Host.Run(2);
 		}
 		Find("Main Camera").GetComponent<ADS>().NumberRevival = 2;
+		player.transform.position = new Vector2(5, 0);
 		Die();
 		Assert.Contains("[Ads] interstitial shown", Log.ToString());
 		Assert.False(player.activeSelf);
 		Call("Information", "ShowVideoADS");
 		Assert.True(player.activeSelf && Active("Continue"));
+		Assert.Equal(Library.SavePosition, player.transform.position);
 		Die();
 		Assert.True(Active("Lose Menu"));
 		Assert.Equal(0f, AudioListener.volume);

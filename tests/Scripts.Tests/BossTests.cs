@@ -182,6 +182,18 @@ public class BossTests : Stage
 		Assert.Equal(2, Ani(e).GetInteger("Attacks"));
 		Host.Send(e, "HandleAttack", 5f);
 		Assert.Equal(880, Hp);
+
+		// An exploding shot ticks only on a player still inside.
+		Put(-4);
+		var boom = Object.Instantiate(bullet, player.transform.position, Quaternion.identity);
+		(boom.GetComponent<Bullets>().Damage, boom.GetComponent<Bullets>().TotalSprite) = (10, 3);
+		Host.Frames(2);
+		Assert.Equal(870, Hp);
+		Put(-8);
+		Host.Frames(2);
+		Host.Send(boom, "HandleAttackSprite", 3);
+		Host.Run(1.5f);
+		Assert.Equal(870, Hp);
 	}
 
 	[Fact]

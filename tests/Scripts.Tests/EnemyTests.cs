@@ -76,10 +76,13 @@ public class EnemyTests : Stage
 		Send(e.gameObject, "HandleDame");
 		Assert.Equal(995, Hp);
 		At(P, 5);
-		e.GetComponent<EnmitysHealth>().Trase = true;
+		e.UseChase = e.GetComponent<EnmitysHealth>().Trase = true;
 		Frames(2);
 		Assert.Equal(1, e.transform.localScale.x);
 		Assert.True(Rig(e).velocity.x < 0);
+		Zone("Chase End", X(e) - 2, -1, 0.2f, 0.2f, "EndPos2");
+		Run(0.4f);
+		Assert.Equal((-1, 5), (e.transform.localScale.x, Rig(e).velocity.x));
 	}
 
 	// A bird flies level (Y frozen) with a trigger body and rushes from its look-out point.

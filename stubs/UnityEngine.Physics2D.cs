@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's 2D physics: box and circle colliders as axis-aligned shapes, every active
-// Rigidbody2D moved by its velocity (a dynamic one also by gravity, and stopped through its own solid colliders
-// by the others; a kinematic one never pushed), trigger messages, and the Physics2D queries the game's scripts
+// Rigidbody2D moved by its velocity (a dynamic one also by gravity, and pushed out of solids through its own
+// solid colliders; a kinematic one never pushed), trigger messages, and the Physics2D queries the game's scripts
 // make (OverlapCircle, Raycast, RaycastAll, BoxCast, BoxCastAll).
 using System;
 using System.Collections.Generic;

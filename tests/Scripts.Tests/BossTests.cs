@@ -185,13 +185,13 @@ public class BossTests : Stage
 
 		// An exploding shot ticks only on a player still inside.
 		Put(-4);
-		var boom = Object.Instantiate(bullet, player.transform.position, Quaternion.identity);
-		(boom.GetComponent<Bullets>().Damage, boom.GetComponent<Bullets>().TotalSprite) = (10, 3);
+		var boom = Object.Instantiate(bullet, player.transform.position, Quaternion.identity).GetComponent<Bullets>();
+		(boom.Damage, boom.TotalSprite) = (10, 3);
 		Host.Frames(2);
 		Assert.Equal(870, Hp);
 		Put(-8);
 		Host.Frames(2);
-		Host.Send(boom, "HandleAttackSprite", 3);
+		Host.Send(boom.gameObject, "HandleAttackSprite", 3);
 		Host.Run(1.5f);
 		Assert.Equal(870, Hp);
 	}

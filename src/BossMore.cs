@@ -24,7 +24,7 @@ public class BossMore : MonoBehaviour {
 			Destroy(GameObject.Find("Lock Ground"));
 			if(Dragonball != null)
 			{
-				Instantiate(Dragonball,transform.position,Dragonball.transform.rotation);
+				Instantiate(Dragonball,Position,Dragonball.transform.rotation);
 			}
 			GetComponent<CallHole>().InstanceHole();
 			Destroy(gameObject);

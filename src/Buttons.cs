@@ -55,7 +55,7 @@ public class Buttons : MonoBehaviour
 		if (this.IsAction())
 		{
 			this.Warning.SetActive(true);
+			this.Warning.GetComponent<Warning>().Message ("Do you really want to quit ?","quit") ;
 		}
-		this.Warning.GetComponent<Warning>().Message ("Do you really want to quit ?","quit") ;
 	}
 }

@@ -43,7 +43,7 @@ public class DamesManager : MonoBehaviour {
             pos = new Vector2(transform.position.x - fixY * transform.localScale.x,transform.position.y);	
             fixDi=10;
         }
-        RaycastHit2D[] RayCasts = Physics2D.BoxCastAll(pos, new Vector2(1, fixDi), distance, Vector2.right * transform.localScale.x, distance);
+        RaycastHit2D[] RayCasts = Physics2D.BoxCastAll(pos, new Vector2(1, fixDi), 0, Vector2.right * transform.localScale.x, distance);
         GameObject Last = null;
         foreach (RaycastHit2D rs in RayCasts)
         {

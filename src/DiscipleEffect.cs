@@ -26,7 +26,7 @@ public class DiscipleEffect : MonoBehaviour {
 		Quaternion ro = Quaternion.LookRotation (transform.position - Player.transform.position, Vector3.forward);
 		ro.x = 0;
 		ro.y = 0;
-		transform.rotation = Quaternion.Lerp (transform.rotation,  ro, Time.deltaTime * Speed);
+		transform.rotation = Quaternion.Lerp (transform.rotation,  ro, 1f);
 
 		Invoke ("AutoDestroy", TimeDestroy);
 	}

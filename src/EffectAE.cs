@@ -76,7 +76,8 @@ public class EffectAE : MonoBehaviour
     {
         if(other.CompareTag("Player") && Single && !IsExplosion)
         {
-            IsPlayer = IsExplosion = true;
+            IsPlayer = Explosion;
+            IsExplosion = true;
 
             if (Explosion)
             {

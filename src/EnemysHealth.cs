@@ -74,7 +74,7 @@ public class EnemysHealth : MonoBehaviour {
 
 	void PlusCoins() {
 		if (MaxCoins != 0) {
-			int coin = Random.Range(MinCoins, MaxCoins);
+			int coin = Random.Range(MinCoins, MaxCoins + 1);
 			Library.SetCoins(coin);
 			TCoins.text = Library.GetCoins().ToString();
 		}

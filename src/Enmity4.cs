@@ -79,6 +79,7 @@ public class Enmity4 : MonoBehaviour
             chase=false;
             if(crt!=null){
             StopCoroutine(crt);
+            useSpeed=true;checkCl=false;
             }
         }
         if(chase){

@@ -61,7 +61,7 @@ public class Enmity7 : MonoBehaviour
         if(IsPlayer() && !checkEndPos && !delayPos){
             chase=true;
         }
-        else if(checkEndPos){
+        else if(checkEndPos && !delayPos){
             chase=false;
             delayPos=true;
             transform.localScale=new Vector2(transform.localScale.x*-1,1);

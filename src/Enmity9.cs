@@ -9,6 +9,7 @@ public class Enmity9 : MonoBehaviour
     public float TimeMinus=0.1f;
     public int minusHealth=3;
     bool IsPlayer;
+    Coroutine crt;
     // Start is called before the first frame update
     void Start()
     {
@@ -19,7 +20,8 @@ public class Enmity9 : MonoBehaviour
         if(other.tag.Equals("Player") && hm!=null){
             IsPlayer=true;
             if(hm.currentHealth !=0){
-                StartCoroutine(MinusHealth());
+                if(crt!=null){StopCoroutine(crt);}
+                crt=StartCoroutine(MinusHealth());
             }
         }
     }

@@ -39,8 +39,11 @@ public class Shared : MonoBehaviour {
 		Library.SetCoins(3000);
 		if (this.store != null)
 		{
-			this.info.text = "You get 3000 coins !";
-			this.info.enabled = true;
+			if (this.info != null)
+			{
+				this.info.text = "You get 3000 coins !";
+				this.info.enabled = true;
+			}
 			this.store.Buy();
 		}
 		StartCoroutine(wait());
@@ -49,7 +52,7 @@ public class Shared : MonoBehaviour {
 	IEnumerator wait()
 	{
 		yield return new WaitForSeconds(1);
-		if (this.store != null)
+		if (this.info != null)
 		{
 			this.info.enabled = false;
 		}

@@ -10,6 +10,7 @@ public class WaterFire : MonoBehaviour {
 	ArrayList listSR = new ArrayList();
 	public int minusHealth = 10;
 	private bool IsSR = true;
+	private Coroutine crt;
 
 	void Awake () {
 		GetChildSpriteRenderer();
@@ -64,7 +65,11 @@ public class WaterFire : MonoBehaviour {
 		if(other.CompareTag("Player") && !IsPlayer)
 		{
 			 IsPlayer = true;
-			 StartCoroutine(MinusHealthPlayer());
+			 if(crt != null)
+			 {
+				StopCoroutine(crt);
+			 }
+			 crt = StartCoroutine(MinusHealthPlayer());
 		}
 	}
 

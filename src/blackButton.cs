@@ -23,7 +23,7 @@ public class blackButton : MonoBehaviour {
 		{
 			isBox = true;
 		}
-		if (!IsPlayer || !isBox)
+		if (IsPlayer || isBox)
 		{
 			rig.constraints = RigidbodyConstraints2D.None;
 			if (freezeX)

@@ -5,7 +5,8 @@ using Prime31;
 /// Applies a pickup's effect when the player touches it, then removes the pickup. The effect is
 /// health, power, or a timed max-power mode. Max power clears any running end timer, shows the
 /// player's first child, swaps in the full-power material, sets the damage multiplier, halves
-/// entries 4 and 5 of both skill arrays and plays sound 0. It then starts a new end timer.
+/// entries 4 and 5 of both skill arrays unless max power is already on, and plays sound 0. It then
+/// starts a new end timer.
 /// </summary>
 public class Plus : MonoBehaviour {
 
@@ -38,16 +39,19 @@ public class Plus : MonoBehaviour {
 			} else if (PlusMaxPower) {
 				ConfigLevel cf = player.GetComponent<ConfigLevel> ();
 				if (pw.closeMaxPower != null)
-					StopCoroutine (pw.closeMaxPower);
+					pw.StopCoroutine (pw.closeMaxPower);
+				bool running = player.transform.GetChild(0).gameObject.activeSelf;
 				player.transform.GetChild(0).gameObject.SetActive (true);
 				player.GetComponent<SpriteRenderer> ().material = ctl.MFullPower;
 				ctl.PlusDame = PlusDame;
 				player.GetComponent<PowerManager> ().FxColorBar (true);
 
-				cf.SkillPowers1 [4] = cf.SkillPowers1 [4] / 2;
-				cf.SkillPowers1 [5] = cf.SkillPowers1 [5] / 2;
-				cf.SkillPowers2 [4] = cf.SkillPowers2 [4] / 2;
-				cf.SkillPowers2 [5] = cf.SkillPowers2 [5] / 2;
+				if (!running) {
+					cf.SkillPowers1 [4] = cf.SkillPowers1 [4] / 2;
+					cf.SkillPowers1 [5] = cf.SkillPowers1 [5] / 2;
+					cf.SkillPowers2 [4] = cf.SkillPowers2 [4] / 2;
+					cf.SkillPowers2 [5] = cf.SkillPowers2 [5] / 2;
+				}
 
 				sf.PlaySound (0);
 

@@ -266,8 +266,8 @@ namespace UnityEngine
 		[NonSerialized] internal bool awoken, started;
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-		public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(c => c == routine);
-		public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(c => c.routine == routine);
+		public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(c => c == routine && c.owner == this);
+		public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(c => c.routine == routine && c.owner == this);
 		public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
 		public static void print(object message) => Debug.Log(message);
 	}

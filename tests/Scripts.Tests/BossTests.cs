@@ -111,7 +111,7 @@ public class BossTests : Stage
 
 		eh.ChangedHealth(-1000);
 		Assert.True(Is(e, "Dead") && !e.GetComponent<BoxCollider2D>().enabled);
-		Assert.InRange(Library.GetCoins(), 5, 9);
+		Assert.InRange(Library.GetCoins(), 5, 10);
 		Assert.Equal(Library.GetCoins().ToString(), Find("TCoins").GetComponent<Text>().text);
 		Assert.Equal(1, Count("Coin(Clone)"));
 	}
@@ -124,6 +124,7 @@ public class BossTests : Stage
 		var w = Wit(10, 0, 3);
 		Put(5);
 		(w.UsedAttackDefault, w.RamdonAttackDefault, w.TimeAttackDefault, w.Speed) = (true, new Vector2(1, 2), 0.3f, 2);
+		w.GetComponent<EnemyDames>().EffectAttacks[0].GetComponent<EffectAE>().Explosion = false;
 		Host.Run(0.3f);
 		Assert.Equal(3, w.CurrentAttack);
 		Host.Send(w.gameObject, "IntEffectAttack");
@@ -133,6 +134,8 @@ public class BossTests : Stage
 		Assert.Equal(-1, w.CurrentDefAttack);
 		Assert.Equal(950, Hp);
 		Assert.Empty(Debug.errors);
+		Host.Run(1.5f);
+		Assert.Equal(0, Count("Fire(Clone)"));
 	}
 
 	[Fact]

@@ -181,6 +181,16 @@ public class EnemyTests : Stage
 		Send(e.gameObject, "HandleAttack3");
 		Send(e.gameObject, "HandleAttack2");
 		Assert.Equal(925, Hp);
+
+		// Its end during the wind-up stops the attack, and it chases again once past.
+		At(P, X(e) + 12);
+		Run(1.6f);
+		Assert.Equal(1, Ani(e).GetInteger("Attacks"));
+		var end = Zone("End", e.Bottom.position.x, -1, 0.2f, 0.2f, "End");
+		Frames(2);
+		Object.Destroy(end);
+		Frames(2);
+		Assert.True(Rig(e).velocity.x > 4);
 	}
 
 	[Fact]
@@ -229,6 +239,10 @@ public class EnemyTests : Stage
 		Frames(2);
 		Assert.True(Rig(e).velocity.x < -4);
 		Assert.False(Ani(e).GetBool("Attack"));
+		Zone("End", X(e), -1, 3, 0.2f, "End");
+		Frames(2);
+		Assert.Equal(1, e.transform.localScale.x);
+		Assert.True(Rig(e).velocity.x > 4);
 	}
 
 	// The walker and the shooter leave a player with no health alone, as the other enemies do.
@@ -285,6 +299,12 @@ public class EnemyTests : Stage
 		At(P, 10);
 		Run(0.25f);
 		Assert.Equal(970, Hp);
+		// Leaving and coming back within a tick keeps one tick going.
+		At(P, 0);
+		Frames();
+		At(P, 10);
+		Run(0.15f);
+		Assert.Equal(950, Hp);
 		Run(0.4f);
 		int hp = Hp;
 		Assert.False(Find("Flame").GetComponent<SpriteRenderer>().enabled);
@@ -294,8 +314,13 @@ public class EnemyTests : Stage
 		Run(0.25f);
 		Assert.Equal(hp - 9, Hp);
 		At(P, 0);
+		Frames();
+		At(P, 5);
+		Run(0.15f);
+		Assert.Equal(hp - 15, Hp);
+		At(P, 0);
 		Run(0.3f);
-		Assert.Equal(hp - 9, Hp);
+		Assert.Equal(hp - 15, Hp);
 
 		var lasers = Obj("Lasers");
 		foreach (var x in new[] { 15, 18 })
@@ -310,10 +335,10 @@ public class EnemyTests : Stage
 		var green = FindAll("Laser").Single(l => l.GetComponent<SpriteRenderer>().color == Color.green);
 		At(P, X(green));
 		Run(2.2f);
-		Assert.Equal(hp - 9, Hp);
+		Assert.Equal(hp - 15, Hp);
 		At(P, X(FindAll("Laser").Single(l => l != green)));
 		Run(0.2f);
-		Assert.Equal(hp - 159, Hp);
+		Assert.Equal(hp - 165, Hp);
 	}
 
 	[Fact]

@@ -266,6 +266,12 @@ public class FlowTests : Stage
 		Host.Run(0.5f);
 		Assert.True(sprites.All(s => s.enabled) && solid.enabled);
 
+		var rock = Obj("Rock", null, new Vector2(-8, 0));
+		Add<Rigidbody2D>(rock);
+		Box(rock, 0.5f, 0.5f);
+		Host.Frames(2);
+		Assert.Equal(RigidbodyConstraints2D.FreezeAll, rig.constraints);
+		Object.Destroy(rock);
 		Touch(button);
 		Assert.Equal(RigidbodyConstraints2D.FreezePositionX | RigidbodyConstraints2D.FreezeRotation, rig.constraints);
 		Assert.Equal(Library.HexColor("#00A0FFFF"), paint.color);

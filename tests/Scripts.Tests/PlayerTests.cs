@@ -258,6 +258,16 @@ public class PlayerTests : Stage
 		Assert.Equal(Library.HexColor("#FFB800FF"), bar.color);
 		Assert.Equal(new[] { 0, 50, 100, 0, 200, 300, 500 }, cl.SkillPowers1);
 		Assert.Equal(new[] { 0, 50, 100, 0, 200, 300, 500 }, cl.SkillPowers2);
+
+		// A second pickup while max power lasts starts its 30 s afresh.
+		AtPlayer<Plus>("Max").PlusMaxPower = true;
+		Host.Run(20);
+		AtPlayer<Plus>("Max").PlusMaxPower = true;
+		Host.Run(15);
+		Assert.True(P.transform.Find("Max Power").gameObject.activeSelf);
+		Host.Run(15.5f);
+		Assert.False(P.transform.Find("Max Power").gameObject.activeSelf);
+		Assert.Equal(new[] { 0, 50, 100, 0, 200, 300, 500 }, cl.SkillPowers1);
 	}
 
 	[Fact]
@@ -373,7 +383,7 @@ public class PlayerTests : Stage
 		Find("Enemy").GetComponent<EnmitysHealth>().MinusHealth(300, Vector2.zero);
 		Host.Frames();
 		int coins = Library.GetCoins();
-		Assert.InRange(coins, 5, 9);
+		Assert.InRange(coins, 5, 10);
 		Assert.Equal("0" + coins, Find("TCoins").GetComponent<Text>().text);
 		Assert.Contains("Plus", Find("ICoins").GetComponent<Animator>().triggers);
 		Time.timeScale = 10;

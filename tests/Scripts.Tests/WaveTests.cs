@@ -41,7 +41,8 @@ public class WaveTests : Stage
 		Load("level18");
 		var lockGround = Obj("Lock Ground");
 		var more = Obj("Boss More", null, new Vector2(-5, 3));
-		var boss = Obj("Boss", more.transform);
+		var boss = Foe("Boss", new Vector2(-2, 3));
+		boss.transform.parent = more.transform;
 		Add<BossMore>(more).Dragonball = Host.Prefab(Obj("Dragonball"));
 		var ch = Add<CallHole>(more);
 		(ch.hole, ch.scene) = (HolePrefab, "level19");
@@ -58,9 +59,11 @@ public class WaveTests : Stage
 		Add<Bosslv18>(arena);
 		Host.Frames();
 
-		Gone(boss);
+		Kill(boss);
+		Host.Frames();
+		Gone(boss.gameObject);
 		Assert.True(lockGround == null && more == null);
-		Assert.Equal(new Vector3(-5, 3, 0), Find("Dragonball(Clone)").transform.position);
+		Assert.Equal(new Vector3(-2, 3, 0), Find("Dragonball(Clone)").transform.position);
 		Assert.Contains(Host.FindAll("hole(Clone)"), h => h.transform.position == new Vector3(-5, 3, 0) && h.GetComponent<hole>().scene == "level19");
 
 		Touch(arena);

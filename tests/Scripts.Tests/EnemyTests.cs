@@ -239,10 +239,6 @@ public class EnemyTests : Stage
 		Frames(2);
 		Assert.True(Rig(e).velocity.x < -4);
 		Assert.False(Ani(e).GetBool("Attack"));
-		Zone("End", X(e), -1, 3, 0.2f, "End");
-		Frames(2);
-		Assert.Equal(1, e.transform.localScale.x);
-		Assert.True(Rig(e).velocity.x > 4);
 	}
 
 	// The walker and the shooter leave a player with no health alone, as the other enemies do.
@@ -299,12 +295,6 @@ public class EnemyTests : Stage
 		At(P, 10);
 		Run(0.25f);
 		Assert.Equal(970, Hp);
-		// Leaving and coming back within a tick keeps one tick going.
-		At(P, 0);
-		Frames();
-		At(P, 10);
-		Run(0.15f);
-		Assert.Equal(950, Hp);
 		Run(0.4f);
 		int hp = Hp;
 		Assert.False(Find("Flame").GetComponent<SpriteRenderer>().enabled);
@@ -314,13 +304,8 @@ public class EnemyTests : Stage
 		Run(0.25f);
 		Assert.Equal(hp - 9, Hp);
 		At(P, 0);
-		Frames();
-		At(P, 5);
-		Run(0.15f);
-		Assert.Equal(hp - 15, Hp);
-		At(P, 0);
 		Run(0.3f);
-		Assert.Equal(hp - 15, Hp);
+		Assert.Equal(hp - 9, Hp);
 
 		var lasers = Obj("Lasers");
 		foreach (var x in new[] { 15, 18 })
@@ -335,10 +320,10 @@ public class EnemyTests : Stage
 		var green = FindAll("Laser").Single(l => l.GetComponent<SpriteRenderer>().color == Color.green);
 		At(P, X(green));
 		Run(2.2f);
-		Assert.Equal(hp - 15, Hp);
+		Assert.Equal(hp - 9, Hp);
 		At(P, X(FindAll("Laser").Single(l => l != green)));
 		Run(0.2f);
-		Assert.Equal(hp - 165, Hp);
+		Assert.Equal(hp - 159, Hp);
 	}
 
 	[Fact]

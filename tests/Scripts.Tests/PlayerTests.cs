@@ -384,7 +384,7 @@ public class PlayerTests : Stage
 		Host.Frames();
 		int coins = Library.GetCoins();
 		Assert.InRange(coins, 5, 10);
-		Assert.Equal("0" + coins, Find("TCoins").GetComponent<Text>().text);
+		Assert.Equal(coins.ToString("00"), Find("TCoins").GetComponent<Text>().text);
 		Assert.Contains("Plus", Find("ICoins").GetComponent<Animator>().triggers);
 		Time.timeScale = 10;
 		Host.Run(61.5f);

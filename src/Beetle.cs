@@ -47,11 +47,11 @@ public class Beetle : MonoBehaviour
     }
     private bool IsGround()
     {
-        return (bool)Physics2D.OverlapCircle(Right.position, 0.1f, LayerMask.GetMask("Ground-FX"));
+        return Physics2D.OverlapCircle(Right.position, 0.1f, LayerMask.GetMask("Ground-FX"));
     }
     private bool IsPlayer()
     {
-        return (bool)Physics2D.BoxCast(transform.position, box.bounds.size, 0, Vector2.zero, box.bounds.size.x, LayerMask.GetMask("Player"));
+        return Physics2D.BoxCast(transform.position, box.bounds.size, 0, Vector2.zero, box.bounds.size.x, LayerMask.GetMask("Player"));
     }
     void Update()
     {

@@ -122,7 +122,7 @@ public class DamesManager : MonoBehaviour {
         {
             percentStar = Random.Range(150, 180);
         }
-        Minus = (int)(((float)Minus / 100f) * percentStar);
+        Minus = (int)((Minus / 100f) * percentStar);
         return new int[] { (int)percentStar, Minus };
     }
 }

@@ -28,7 +28,7 @@ public class Dragon : MonoBehaviour {
 	}
 	bool IsEndPos ()
 	{
-		return (Physics2D.OverlapCircle(this.transform.position,1,mask_ground)) ? true : false ;
+		return Physics2D.OverlapCircle(this.transform.position,1,mask_ground);
 	}
 
 

@@ -45,15 +45,15 @@ public class DragonBoss : MonoBehaviour
     }
     private bool IsGround()
     {
-        return (bool)Physics2D.OverlapCircle(Bottom.transform.position, 0.1f, LayerMask.GetMask("Ground"));
+        return Physics2D.OverlapCircle(Bottom.transform.position, 0.1f, LayerMask.GetMask("Ground"));
     }
     private bool IsRight()
     {
-        return (bool)Physics2D.OverlapCircle(Right.transform.position, 0.1f, LayerMask.GetMask("Ground"));
+        return Physics2D.OverlapCircle(Right.transform.position, 0.1f, LayerMask.GetMask("Ground"));
     }
     private bool IsTop()
     {
-        return (bool)Physics2D.OverlapCircle(Top.transform.position, 0.1f, LayerMask.GetMask("Ground"));
+        return Physics2D.OverlapCircle(Top.transform.position, 0.1f, LayerMask.GetMask("Ground"));
     }
     void Update()
     {

@@ -56,8 +56,8 @@ public class Information : MonoBehaviour {
 	public string GetTime()
 	{
 		IsCountTime = false;
-		int minutes = (int) MyTime/60;
-	    int seconds = (int) MyTime%60;
+		int minutes = MyTime/60;
+	    int seconds = MyTime%60;
 		string Time = string.Format ("{0:00}",minutes) + ":" + string.Format ("{0:00}",seconds);
 		return Time;
 	}

@@ -24,7 +24,7 @@ public class RockWalk : MonoBehaviour {
 	}
 
 	bool IsEndPos(){
-		return (bool)Physics2D.OverlapCircle (transform.position,1,mask_endpos);
+		return Physics2D.OverlapCircle (transform.position,1,mask_endpos);
 	}
 	// Update is called once per frame
 	void FixedUpdate () {

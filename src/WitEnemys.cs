@@ -80,11 +80,11 @@ public class WitEnemys : MonoBehaviour
     }
     private bool IsEndPostion()
     {
-        return (bool)Physics2D.OverlapCircle(Bottom.position, 0.1f, LayerMask.GetMask("EP"));
+        return Physics2D.OverlapCircle(Bottom.position, 0.1f, LayerMask.GetMask("EP"));
     }
     private bool IsEndMapPostion()
     {
-        return (bool)Physics2D.OverlapCircle(Bottom.position, 0.1f, LayerMask.GetMask("EMP"));
+        return Physics2D.OverlapCircle(Bottom.position, 0.1f, LayerMask.GetMask("EMP"));
     }
     void Update()
     {

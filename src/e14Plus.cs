@@ -32,6 +32,6 @@ public class e14Plus : MonoBehaviour {
 		IsCreate = true;
 		yield return new WaitForSeconds(1);
 		IsCreate = false;
-		objs[CurrentCreate] = (GameObject) Instantiate(obj, transform.position, obj.transform.rotation);
+		objs[CurrentCreate] = Instantiate(obj, transform.position, obj.transform.rotation);
 	}
 }

@@ -37,12 +37,12 @@ public class enmity14 : MonoBehaviour {
 
 	bool IsPlayer()
 	{
-		return (bool) Physics2D.OverlapCircle(transform.position, DistacePlayer, mask_player);
+		return Physics2D.OverlapCircle(transform.position, DistacePlayer, mask_player);
 	}
 
 	bool IsGround()
 	{
-		return (bool) Physics2D.OverlapCircle(transform.position, 0.6f, mask_ground);
+		return Physics2D.OverlapCircle(transform.position, 0.6f, mask_ground);
 	}
 	
 	void Update () {

@@ -31,11 +31,11 @@ public class eyebot : MonoBehaviour
     }
     private bool IsPlayer()
     {
-        return (bool)Physics2D.OverlapCircle(Right.transform.position, 0.1f, LayerMask.GetMask("Player"));
+        return Physics2D.OverlapCircle(Right.transform.position, 0.1f, LayerMask.GetMask("Player"));
     }
     private bool IsGround()
     {
-        return (bool)Physics2D.OverlapCircle(Right.position, 0.1f, LayerMask.GetMask("Ground"));
+        return Physics2D.OverlapCircle(Right.position, 0.1f, LayerMask.GetMask("Ground"));
     }
     private void HandleCount(int value)
     {

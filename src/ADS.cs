@@ -75,7 +75,7 @@ public class ADS : MonoBehaviour {
 		return PlayerPrefs.GetInt("TimeADS",0);
 	}
 
-	void RequestBanner(AdSize adsize = default(AdSize)){
+	void RequestBanner(AdSize adsize = null){
 		bannerView = new BannerView(BannerID,adsize ?? AdSize.SmartBanner,AdPosition.Bottom);
 		bannerView.LoadAd(LoadRequest);
 	}

@@ -67,7 +67,7 @@ public class Beetle : MonoBehaviour
             anim.SetTrigger("Flicker");
             if (player != null)
             {
-                hm.MinusHealth(Damage, transform.localScale.x, Vector2.zero, 5f, null, true);
+                hm.MinusHealth(Damage, transform.localScale.x, Vector2.zero);
             }
         }
         else if (!isPlayer)

@@ -62,7 +62,7 @@ public class BossPC : MonoBehaviour {
 			
 			if (CountKillEnemys == TotalKill) {
 				IsDead = true;
-				anim.Play("Dead", -1, float.NegativeInfinity);
+				anim.Play("Dead");
 			}
 			
 			if (value < 0 || value == 0) {

@@ -43,7 +43,7 @@ public class BulletTurret : MonoBehaviour
                 anim.enabled = true;
             }
 
-            other.GetComponent<HealthManager>().MinusHealth(Damage, transform.localScale.x, new Vector2(0, 0), 0, null, true);
+            other.GetComponent<HealthManager>().MinusHealth(Damage, transform.localScale.x, new Vector2(0, 0), 0);
         }
     }
 

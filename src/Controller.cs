@@ -277,7 +277,7 @@ public class Controller : MonoBehaviour
             {
                 hm.currentHealth = 0;
                 hm.UpdataUI();
-                ani.Play("Dead",-1,float.NegativeInfinity);
+                ani.Play("Dead");
                 deadEffect =Instantiate(DeadEffect,transform.position,transform.rotation)as 	 GameObject;
 				deadEffect.transform.parent = transform;
 				deadEffect.transform.localScale = new Vector3(1, 1, 1);
@@ -377,7 +377,7 @@ public class Controller : MonoBehaviour
             plusPW = false;
         }
         ps.Play();
-        ani.Play("Idlea", -1, float.NegativeInfinity);
+        ani.Play("Idlea");
 
     }
     public void PlusRevival(bool HideButton)
@@ -397,7 +397,7 @@ public class Controller : MonoBehaviour
             plusPW = false;
         }
         ps.Play();
-        ani.Play("Idlea", -1, float.NegativeInfinity);
+        ani.Play("Idlea");
     }
 
     public void StatePlusPW(int check)
@@ -489,7 +489,7 @@ public class Controller : MonoBehaviour
 
     public void Effects(int Skill)
     {
-        IntEffectKill(Skill - 1, null, false);
+        IntEffectKill(Skill - 1);
     }
 
 

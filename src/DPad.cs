@@ -67,10 +67,10 @@ public class DPad : MonoBehaviour {
 		if (Default)
 		{
 			IsDefault = true;
-			this.anim.Play("Dpad Down", -1, Mathf.NegativeInfinity);
+			this.anim.Play("Dpad Down");
 		}else {
 			IsDefault = false;
-			this.anim.Play("Dpad Up", -1, Mathf.NegativeInfinity);
+			this.anim.Play("Dpad Up");
 		}
 		this.UI.sprite = Image;
 	}

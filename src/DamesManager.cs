@@ -100,7 +100,7 @@ public class DamesManager : MonoBehaviour {
         }
         else
         {
-            col.GetComponent<EnmitysHealth>().MinusHealth(handledNumbers[1], new Vector2(point.x + 0.3f * transform.localScale.x, point.y), false);
+            col.GetComponent<EnmitysHealth>().MinusHealth(handledNumbers[1], new Vector2(point.x + 0.3f * transform.localScale.x, point.y));
         }
         Transform TEnemyHealthManager = col.transform.FindChild(HMTag);
         if (TEnemyHealthManager != null)

@@ -119,7 +119,7 @@ public class DragonBoss : MonoBehaviour
         {
             if (Player != null)
             {
-                Player.GetComponent<HealthManager>().MinusHealth(250, transform.localScale.x, Vector2.zero, 5f, null, true);
+                Player.GetComponent<HealthManager>().MinusHealth(250, transform.localScale.x, Vector2.zero);
             }
             IsDamge = true;
         }
@@ -133,7 +133,7 @@ public class DragonBoss : MonoBehaviour
         rig.constraints = RigidbodyConstraints2D.FreezeAll;
         if (!eh.IsDead)
         {
-            anim.Play("Fly", -1, float.NegativeInfinity);
+            anim.Play("Fly");
         }
         Audio.clip = SoundDragon;
         Audio.loop = true;
@@ -143,7 +143,7 @@ public class DragonBoss : MonoBehaviour
         rig.constraints = RigidbodyConstraints2D.FreezeRotation;
         if (!eh.IsDead)
         {
-            anim.Play("Idle", -1, float.NegativeInfinity);
+            anim.Play("Idle");
         }
         float X = -1;
         if ((transform.position.x - Player.transform.position.x) < 0)

@@ -151,7 +151,7 @@ public class EffectAE : MonoBehaviour
             transform.localScale = FixlocalScale;
         }
 
-        ani.Play("Explosion" , -1, float.NegativeInfinity);
+        ani.Play("Explosion");
     }
 
     //Handle Attack
@@ -169,7 +169,7 @@ public class EffectAE : MonoBehaviour
             damage = -we.DAMES[index - 1];
         }
 
-        he.MinusHealth(-damage, transform.localScale.x, new Vector2(0f, 0f), 5f, null, true);
+        he.MinusHealth(-damage, transform.localScale.x, new Vector2(0f, 0f));
         if (StopAudioEnemy)
         {
             we.GetComponent<AudioSource>().Stop();

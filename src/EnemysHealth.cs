@@ -48,7 +48,7 @@ public class EnemysHealth : MonoBehaviour {
 				if (IsCallHole) {
 					GetComponent<CallHole>().InstanceHole();
 				}
-				ani.Play("Dead", -1, float.NegativeInfinity);
+				ani.Play("Dead");
 				GetComponent<BoxCollider2D>().enabled = false;
 				CircleCollider2D Cc = GetComponent<CircleCollider2D>();
 				if (Cc != null) {

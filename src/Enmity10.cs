@@ -49,7 +49,7 @@ public class Enmity10 : MonoBehaviour {
 		{
 			IsWaitShoot = true;
 			Speed = 0;
-			ani.Play("WaitShoot",-1,Mathf.NegativeInfinity);
+			ani.Play("WaitShoot");
 			GetComponent<SpriteRenderer>().flipX = true;
 			StartCoroutine(WaitShoot());
 		}
@@ -75,7 +75,7 @@ public class Enmity10 : MonoBehaviour {
 	IEnumerator WaitShoot()
 	{
 		yield return new WaitForSeconds(0.5f);
-		ani.Play("Shooter",-1,Mathf.NegativeInfinity);
+		ani.Play("Shooter");
 		fire.SetActive(true);
 		healthbar.SetActive(true);
 		GetComponent<EnmitysHealth>().enabled = true;
@@ -125,7 +125,7 @@ public class Enmity10 : MonoBehaviour {
 	IEnumerator MovieLaunch()
 	{
 		yield return new WaitForSeconds(1f);
-		ani.Play("Walk",-1,Mathf.NegativeInfinity);
+		ani.Play("Walk");
 		GetComponent<SpriteRenderer>().flipX = false;
 		transform.GetChild(1).gameObject.SetActive(false);
 		MainCamera mc = Camera.main.GetComponent<MainCamera>();

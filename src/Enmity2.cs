@@ -60,7 +60,7 @@ public class Enmity2 : MonoBehaviour
             Speed=0;
             eh.Isdead=true;
             eh.MinusHealth(1,Vector2.zero);
-            ani.Play("Explode",-1,float.NegativeInfinity);
+            ani.Play("Explode");
             other.GetComponent<HealthManager>().MinusHealth(30,2,new Vector2(0,0),5f);
             Audio.clip = Explosion;
             Audio.Play();

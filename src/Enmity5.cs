@@ -33,7 +33,7 @@ public class Enmity5 : MonoBehaviour
     {
         if(other.tag.Equals("Player") && !Minus){
             hm.MinusHealth(50,-player.localScale.x,new Vector2(0.2f*player.localScale.x,-0.5f),0);
-            ani.Play("Boom Explode",-1,float.NegativeInfinity);
+            ani.Play("Boom Explode");
             Minus=true;
             Audio.clip = Explosion;
             Audio.Play();

@@ -45,7 +45,7 @@ public class EnmitysHealth : MonoBehaviour {
 			hit = true;
 			if(!Isdead && ani != null)
 			{
-				ani.Play("Dead",-1,float.NegativeInfinity);
+				ani.Play("Dead");
 			}
 			if(AutoDead == false && Isdead == false)
 			{

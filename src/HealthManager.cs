@@ -69,7 +69,7 @@ public class HealthManager : MonoBehaviour {
                 ctl.EndAttack();
                 ctl.plusPW = false;
             }
-            sf.PlaySound(1, 0, null);
+            sf.PlaySound(1);
             IsPlayingSound = true;
         }
         lifeBar.transform.localScale = new Vector2(percent, 1);

@@ -24,7 +24,7 @@ public class LockGround : MonoBehaviour {
 			}else if(UseDragon)
 			{
 				GetComponents<BoxCollider2D>()[1].enabled = false;
-				GameObject.Find("Red Dragon").GetComponent<Animator>().Play("Idlea",-1,float.NegativeInfinity);
+				GameObject.Find("Red Dragon").GetComponent<Animator>().Play("Idlea");
 			}
 		}
 	}

@@ -48,7 +48,7 @@ public class MageBullet : MonoBehaviour {
 		if(!IsExplosion)
 		{
 			IsExplosion = true;
-			anim.Play("Explosion",-1,Mathf.NegativeInfinity);
+			anim.Play("Explosion");
 			if(IsAudio)
 			{
 				Audio.Stop();

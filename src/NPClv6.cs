@@ -106,6 +106,6 @@ public class NPClv6 : MonoBehaviour {
 	}
 
 	void UpdateText(){
-		text.text=string.Concat(Current,"/",Total);
+		text.text=Current+"/"+Total;
 	}
 }

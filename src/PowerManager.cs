@@ -249,11 +249,11 @@ public class PowerManager : MonoBehaviour
             {
                 if (FixRecuperateAnim)
                 {
-                    anim.Play("Recuperate2", -1, float.NegativeInfinity);
+                    anim.Play("Recuperate2");
                 }
                 else
                 {
-                    anim.Play("Recuperate", -1, float.NegativeInfinity);
+                    anim.Play("Recuperate");
                 }
             }
 
@@ -269,20 +269,20 @@ public class PowerManager : MonoBehaviour
         anim.SetFloat("Speed", Mathf.Abs(ctl.Speed));
         if (ctl.Speed != 0 && check)
         {
-            anim.Play("Walk", -1, float.NegativeInfinity);
+            anim.Play("Walk");
         }
         else if (!check)
         {
-            anim.Play("Jump", -1, float.NegativeInfinity);
+            anim.Play("Jump");
         }
         else if (ctl.Speed == 0 && check)
         {
-            anim.Play("Idlea", -1, float.NegativeInfinity);
+            anim.Play("Idlea");
         }
 
         if (hm.dead)
         {
-            anim.Play("Dead", -1, float.NegativeInfinity);
+            anim.Play("Dead");
         }
     }
 

@@ -17,7 +17,7 @@ public class ShadowBoss : MonoBehaviour
     BoxCollider2D box;
     Transform TimeDown;
 
-    string[] Colors = new string[4] { "#FF0000FF", "#00FF4BFF", "#000000FF", "#0056FFFF" };
+    string[] Colors = new string[] { "#FF0000FF", "#00FF4BFF", "#000000FF", "#0056FFFF" };
     int CountDestroy;
     int CountHide;
     bool IsDead;
@@ -59,7 +59,7 @@ public class ShadowBoss : MonoBehaviour
     {
         if (!IsDead)
         {
-            anim.Play("Down",-1, float.NegativeInfinity);
+            anim.Play("Down");
         }    
     }
 

@@ -26,9 +26,9 @@ public class ShadowEffect : MonoBehaviour
         {
             GameObject sds = GameObject.Find("Sound Effects");
             SoundEffects sde = sds.GetComponent<SoundEffects>();
-            sde.PlaySound(2, 2, null);
+            sde.PlaySound(2, 2);
             IsExplosion = anim.enabled = true;
-            Player.GetComponent<HealthManager>().MinusHealth(Damage, transform.localScale.x, new Vector2(0, 0), 5, null, true);
+            Player.GetComponent<HealthManager>().MinusHealth(Damage, transform.localScale.x, new Vector2(0, 0));
         }
     }
     // Update is called once per frame

@@ -97,7 +97,7 @@ public class Skills : MonoBehaviour {
                 transform.localScale = FixExplosion;
 
             rig.velocity = Vector2.zero;
-            ani.Play("Explode",-1,float.NegativeInfinity);
+            ani.Play("Explode");
         }
         else
             ObjDestroy();

@@ -171,7 +171,7 @@ public class Spider : MonoBehaviour {
         if (other.CompareTag("Player") && Player != null)
         {    
             anim.Play("Flicker");
-            hm.MinusHealth(Damage, transform.localScale.x, Vector2.zero , 5, null, true);
+            hm.MinusHealth(Damage, transform.localScale.x, Vector2.zero);
         }
     }
 }

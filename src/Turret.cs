@@ -19,7 +19,7 @@ public class Turret : MonoBehaviour
             gunturret g = t.GetComponent<gunturret>();
             g.IsActive = false;
             g.SoundExplosion();
-            t.GetComponent<Animator>().Play("Dead",-1,float.NegativeInfinity);
+            t.GetComponent<Animator>().Play("Dead");
         }
     }
 

@@ -161,13 +161,13 @@ public class Upgrade : MonoBehaviour
     void Step2Upgrade()
     {
         PanelAnim.enabled = true;
-        IconAnim.Play("Step2", -1, float.NegativeInfinity);
+        IconAnim.Play("Step2");
         Invoke("Step3Upgrade", 1);
     }
 
     void Step3Upgrade()
     {
-        IconAnim.Play("Step3", -1, float.NegativeInfinity);
+        IconAnim.Play("Step3");
         Invoke("ClosePanel", 0.7f);
     }
 
@@ -175,7 +175,7 @@ public class Upgrade : MonoBehaviour
     {
         PanelAnim.enabled=false;
         IconAnim.enabled = false;
-        IconAnim.Play("Icon", -1, float.NegativeInfinity);
+        IconAnim.Play("Icon");
 
         //Close Panel Star
         NewPos = Quaternion.Euler(0, 0, 10);
@@ -288,7 +288,7 @@ public class Upgrade : MonoBehaviour
     public void Cancel()
     {
         text.gameObject.SetActive(false);
-        anim.Play("Cancel",-1,float.NegativeInfinity);
+        anim.Play("Cancel");
     }
 
     public void BtUpgrade()

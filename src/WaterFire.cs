@@ -55,7 +55,7 @@ public class WaterFire : MonoBehaviour {
 		{
 			if(IsPlayer && hm.currentHealth != 0 && IsSR)
 			{
-				hm.MinusHealth(minusHealth,transform.localScale.x,Vector2.zero,5,null,true);
+				hm.MinusHealth(minusHealth,transform.localScale.x,Vector2.zero);
 			}
 			yield return new WaitForSeconds(0.1f);
 		}

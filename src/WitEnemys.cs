@@ -322,13 +322,13 @@ public class WitEnemys : MonoBehaviour
     {
         if (eh.CurrentHealth > 0)
         {
-            ani.Play("Hit", -1, float.NegativeInfinity);
+            ani.Play("Hit");
             Speed = 0;
             IsHit = true;
             yield return new WaitForSeconds(0.3f);
             if (eh.CurrentHealth > 0)
             {
-                ani.Play("Idle", -1, float.NegativeInfinity);
+                ani.Play("Idle");
             }
             IsHit = false;
             Speed = DefSpeed;

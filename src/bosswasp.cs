@@ -78,12 +78,12 @@ public class bosswasp : MonoBehaviour
             IsDamage = IsExplosion = true;
             if (player != null)
             {
-                hm.MinusHealth(Damage, transform.localScale.x, Vector2.zero, 5f, null, true);
+                hm.MinusHealth(Damage, transform.localScale.x, Vector2.zero);
             }
         }
         if (!IsPlaySound && IsExplosion)
         {
-            GameObject.Find("Sound Effects").GetComponent<SoundEffects>().PlaySound(2, 2, null);
+            GameObject.Find("Sound Effects").GetComponent<SoundEffects>().PlaySound(2, 2);
             IsPlaySound = true;
         }
     }

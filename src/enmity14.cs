@@ -50,7 +50,7 @@ public class enmity14 : MonoBehaviour {
 		{
 			Complite = IsPlayer();
 			IsExplosion = true;
-			ani.Play("Explosion",-1,float.NegativeInfinity);
+			ani.Play("Explosion");
 			Speed = 0;
 		}
 		rig.velocity = new Vector2(rig.velocity.x,Speed);
@@ -60,7 +60,7 @@ public class enmity14 : MonoBehaviour {
 	{
 		if(hm != null && Complite)
 		{
-			hm.MinusHealth(150,transform.localScale.x,new Vector2(0,0),0,null,true);
+			hm.MinusHealth(150,transform.localScale.x,new Vector2(0,0),0);
 		}
 	}
 
@@ -75,7 +75,7 @@ public class enmity14 : MonoBehaviour {
 	{
 		yield return new WaitForSeconds(WaitTime);
 		GetComponent<SpriteRenderer>().enabled = true;
-		ani.Play("Walk",-1,float.NegativeInfinity);
+		ani.Play("Walk");
 		IsExplosion = Complite = false;
 		Speed = DefSpeed;
 	}

@@ -29,7 +29,7 @@ public class enmity15 : MonoBehaviour {
 					{
 						add = 100;
 					}
-					eh.MinusHealth(-add,new Vector2(0,-100),false);
+					eh.MinusHealth(-add,new Vector2(0,-100));
 				}
 				StartCoroutine(Wait());
 			}

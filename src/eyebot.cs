@@ -48,10 +48,10 @@ public class eyebot : MonoBehaviour
     {
         eh.PlayerKill = false;
         Explosion = true;
-        anim.Play("Explosion", -1, float.NegativeInfinity);
+        anim.Play("Explosion");
         if (player != null && IsPlayer)
         {
-            player.GetComponent<HealthManager>().MinusHealth(Minus, transform.localScale.x, new Vector2(0, 0), 5f, null, true);
+            player.GetComponent<HealthManager>().MinusHealth(Minus, transform.localScale.x, new Vector2(0, 0));
         }
     }
     private void UpdateInfoKill()

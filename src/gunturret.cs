@@ -50,7 +50,7 @@ public class gunturret : MonoBehaviour
         if (other.CompareTag("Player"))
         {
             IsPlayer = true;
-            anim.Play("fire", -1, float.NegativeInfinity);
+            anim.Play("fire");
         }
     }
 
@@ -59,7 +59,7 @@ public class gunturret : MonoBehaviour
         if (other.CompareTag("Player"))
         {
             IsPlayer = false;
-            anim.Play("Idle", -1, float.NegativeInfinity);
+            anim.Play("Idle");
         }
     }
 
@@ -110,7 +110,7 @@ public class gunturret : MonoBehaviour
     {
         GameObject sds = GameObject.Find("Sound Effects");
         SoundEffects sde = sds.GetComponent<SoundEffects>();
-        sde.PlaySound(2, 1, null);
+        sde.PlaySound(2, 1);
     }
 
     void shootBullet()

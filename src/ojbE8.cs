@@ -10,7 +10,7 @@ public class ojbE8 : MonoBehaviour {
 		if(other.tag.Equals("Player") && IsDame)
 		{
 			IsDame = false;
-			other.GetComponent<HealthManager>().MinusHealth(dame,transform.localScale.x,new Vector2(0,0),0,null,true);
+			other.GetComponent<HealthManager>().MinusHealth(dame,transform.localScale.x,new Vector2(0,0),0);
 		}
 	}
 

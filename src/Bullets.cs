@@ -174,7 +174,6 @@ public class Bullets : MonoBehaviour
     {
         AnimatorStateInfo i = anim.GetCurrentAnimatorStateInfo(0);
         float normalTime = i.normalizedTime % 1;
-        int index = Mathf.FloorToInt(normalTime * TotalSprite) + 1;
-        return index;
+        return Mathf.FloorToInt(normalTime * TotalSprite) + 1;
     }
 }

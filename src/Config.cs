@@ -14,7 +14,7 @@ public class Config : MonoBehaviour {
 		roles.Add(Resources.Load("Gotenks",typeof(GameObject))as GameObject);
 		roles.Add(Resources.Load("Ssjb Vegito",typeof(GameObject))as GameObject);
 
-		GameObject player = new GameObject("Temp");
+		new GameObject("Temp");
 		if(Active){
 			GameObject role=roles[Library.GetCharacter()];
 			role=Instantiate(role,new Vector2(0,0),role.transform.rotation)as GameObject;

@@ -495,8 +495,7 @@ public class Controller : MonoBehaviour
 
     void InitEffectKillFX(int Index)
     {
-        GameObject ob = null;
-        ob = GetEffectByIndex(Index);
+        GameObject ob = GetEffectByIndex(Index);
         if (ob != null)
         {
             float derection = transform.localScale.x;

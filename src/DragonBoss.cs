@@ -75,16 +75,14 @@ public class DragonBoss : MonoBehaviour
         rig.velocity = Move;
         if (IsFly)
         {
-            bool boo = IsTop() || (IsRight() && !IsGround());
-            if (boo)
+            if (IsTop() || (IsRight() && !IsGround()))
             {
                 Move = new Vector2(rig.velocity.x, -15f);
             }
             if (IsGround() && !IsShake)
             {
                 Move = Vector2.zero;
-                GameObject effect;
-                effect = Instantiate(Effect, transform.position, Effect.transform.rotation) as GameObject;
+                GameObject effect = Instantiate(Effect, transform.position, Effect.transform.rotation) as GameObject;
                 effect.transform.SetParent(transform);
                 effect.transform.localScale = new Vector3(1f, 1f, 1f);
                 mc.ShakeCamera(0.5f, 1);

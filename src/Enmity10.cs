@@ -103,8 +103,7 @@ public class Enmity10 : MonoBehaviour {
 		{
 			if(hit.collider.tag.Equals("Player"))
 			{
-				float scale = transform.localScale.x;
-                hm.MinusHealth(10,scale,new Vector2(0.2f,0),0);	
+                hm.MinusHealth(10,transform.localScale.x,new Vector2(0.2f,0),0);	
 			}
 		}
 	}

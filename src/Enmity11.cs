@@ -40,8 +40,7 @@ public class Enmity11 : MonoBehaviour {
 		rig.velocity = new Vector2(rig.velocity.x,20);
 		if(IsPlayer && hm != null)
 		{
-			float Fixed = transform.localScale.x;
-			hm.MinusHealth(200,Fixed,new Vector2(0f,0),0);
+			hm.MinusHealth(200,transform.localScale.x,new Vector2(0f,0),0);
 		}
 		StartCoroutine(ThisDestroy());
 	}

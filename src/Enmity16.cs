@@ -26,9 +26,7 @@ public class Enmity16 : MonoBehaviour {
 	}
     IEnumerator CreateBoom(Vector2 SnapPosition)
     {
-        GameObject obj;
-     
-        obj = Instantiate(boom, SnapPosition, boom.transform.rotation) as GameObject;
+        GameObject obj = Instantiate(boom, SnapPosition, boom.transform.rotation) as GameObject;
         obj.GetComponent<Rigidbody2D>().gravityScale = 10;
         obj.GetComponent<Enmity5>().AutoDead = true;
         for (int i = 0; i < 2; i++)

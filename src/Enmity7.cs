@@ -113,8 +113,7 @@ public class Enmity7 : MonoBehaviour
         RaycastHit2D[] Checks=Physics2D.RaycastAll(Right.transform.position,Vector2.right*transform.localScale.x, 5f);
         for(int i=0;i<Checks.Length;i++){
         if(Checks[i].collider.tag.Equals("Player")){
-            float valueX=transform.localScale.x;
-            hm.MinusHealth(5,valueX,new Vector2(0.2f,0),0);
+            hm.MinusHealth(5,transform.localScale.x,new Vector2(0.2f,0),0);
             }
         }
     }

@@ -38,8 +38,7 @@ public class HMHandle : MonoBehaviour
 
         HMText.text = criticalDamage + "-" + string.Format("{0:00}{1:00}", Minus, UnityEngine.Random.Range(0, 100));
 
-        var FontSize = (int)((HMText.fontSize / 100f) * percent);
-        HMText.fontSize = FontSize;
+        HMText.fontSize = (int)((HMText.fontSize / 100f) * percent);
 
         StartCoroutine(DestroyThis());
     }

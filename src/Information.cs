@@ -58,8 +58,7 @@ public class Information : MonoBehaviour {
 		IsCountTime = false;
 		int minutes = MyTime/60;
 	    int seconds = MyTime%60;
-		string Time = string.Format ("{0:00}",minutes) + ":" + string.Format ("{0:00}",seconds);
-		return Time;
+		return string.Format ("{0:00}",minutes) + ":" + string.Format ("{0:00}",seconds);
 	}
 
 	IEnumerator CountTime()

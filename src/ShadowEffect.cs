@@ -24,9 +24,7 @@ public class ShadowEffect : MonoBehaviour
     {
         if (other.CompareTag("Player") && Player != null && !IsExplosion)
         {
-            GameObject sds = GameObject.Find("Sound Effects");
-            SoundEffects sde = sds.GetComponent<SoundEffects>();
-            sde.PlaySound(2, 2);
+            GameObject.Find("Sound Effects").GetComponent<SoundEffects>().PlaySound(2, 2);
             IsExplosion = anim.enabled = true;
             Player.GetComponent<HealthManager>().MinusHealth(Damage, transform.localScale.x, new Vector2(0, 0));
         }

@@ -108,9 +108,7 @@ public class gunturret : MonoBehaviour
 
     public void SoundExplosion()
     {
-        GameObject sds = GameObject.Find("Sound Effects");
-        SoundEffects sde = sds.GetComponent<SoundEffects>();
-        sde.PlaySound(2, 1);
+        GameObject.Find("Sound Effects").GetComponent<SoundEffects>().PlaySound(2, 1);
     }
 
     void shootBullet()

@@ -78,8 +78,8 @@ public class Beetle : MonoBehaviour
     }
     IEnumerator OnFlash()
     {
-        float Time = Random.Range(this.Time.x, this.Time.y);
-        yield return new WaitForSeconds(Time);
+        float delay = Random.Range(this.Time.x, this.Time.y);
+        yield return new WaitForSeconds(delay);
         anim.SetBool("Flash", true);
         DefSpeed = Speed;
         Speed = 0;

@@ -27,15 +27,15 @@ public class BridgeFlicker : MonoBehaviour {
 	/// Every child needs a SpriteRenderer. A grandchild sprite is toggled only when its child also
 	/// has a BoxCollider2D.
 	/// </summary>
-	void setChilds(bool check){
+	void setChilds(bool show){
 		for (int i = 0; i < transform.childCount; i++) {
 			Transform child = transform.GetChild (i);
-			child.GetComponent<SpriteRenderer> ().enabled = check;
+			child.GetComponent<SpriteRenderer> ().enabled = show;
 			BoxCollider2D c = child.GetComponent<BoxCollider2D> ();
 			if (c != null) {
-				c.enabled = check;
+				c.enabled = show;
 				if (child.childCount != 0) {
-					child.GetChild (0).GetComponent<SpriteRenderer> ().enabled = check;
+					child.GetChild (0).GetComponent<SpriteRenderer> ().enabled = show;
 				}
 			}
 		}

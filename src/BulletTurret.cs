@@ -11,7 +11,7 @@ public class BulletTurret : MonoBehaviour
     public float Speed = 10;
     public int Damage = 10;
     public float time;
-    Vector2 Distance;
+    Vector2 Direction;
     bool IsExplosion;
 
     // Use this for initialization
@@ -27,8 +27,8 @@ public class BulletTurret : MonoBehaviour
         }
         else
         {
-            Distance = transform.position - checkfire.transform.position;
-            Distance.Normalize();
+            Direction = transform.position - checkfire.transform.position;
+            Direction.Normalize();
         }
 	}
 
@@ -52,7 +52,7 @@ public class BulletTurret : MonoBehaviour
     {
         if (!IsExplosion)
         {
-            rgb.velocity = Distance * Speed;
+            rgb.velocity = Direction * Speed;
         }
         else
         {

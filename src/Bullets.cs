@@ -172,8 +172,8 @@ public class Bullets : MonoBehaviour
 
     public int GetCurrentAnimationSprite()
     {
-        AnimatorStateInfo i = anim.GetCurrentAnimatorStateInfo(0);
-        float normalTime = i.normalizedTime % 1;
+        AnimatorStateInfo state = anim.GetCurrentAnimatorStateInfo(0);
+        float normalTime = state.normalizedTime % 1;
         return Mathf.FloorToInt(normalTime * TotalSprite) + 1;
     }
 }

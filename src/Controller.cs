@@ -526,7 +526,7 @@ public class Controller : MonoBehaviour
     }
     public void IntEffectKill(int index, GameObject effect = null, bool IsDamage = false)
     {
-        bool isEffect0 = effect != null;
+        bool hasEffect = effect != null;
         float derection = transform.localScale.x;
         if (effect == null)
         {
@@ -554,7 +554,7 @@ public class Controller : MonoBehaviour
                 s.Index = index;
             }
         }
-        if (!isEffect0)
+        if (!hasEffect)
         {
             float wait = 0.5f;
             if (index == 6 && WaitAttack7 != 0)

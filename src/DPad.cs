@@ -61,10 +61,10 @@ public class DPad : MonoBehaviour {
 		
 		this.UI.enabled = this.child.enabled;
 	}
-	void SetImage (Sprite Image,int set = 0,bool Default = false)
+	void SetImage (Sprite sprite,int index = 0,bool isDefault = false)
 	{
-		this.index = set;
-		if (Default)
+		this.index = index;
+		if (isDefault)
 		{
 			IsDefault = true;
 			this.anim.Play("Dpad Down");
@@ -72,6 +72,6 @@ public class DPad : MonoBehaviour {
 			IsDefault = false;
 			this.anim.Play("Dpad Up");
 		}
-		this.UI.sprite = Image;
+		this.UI.sprite = sprite;
 	}
 }

@@ -34,13 +34,13 @@ public class DamesManager : MonoBehaviour {
 
     void handleAttackDame(float distance, int Minus,bool CastSingle = false,bool fixDirection = false,Collider2D other = null)
     {
-        float fixY = 0;
+        float fixX = 0;
         float fixDi = 0.2f;
         Vector2 pos = Attack.transform.position;
         if (fixDirection)
         {
-            fixY = distance / 2 - GetComponent<BoxCollider2D>().bounds.size.x;
-            pos = new Vector2(transform.position.x - fixY * transform.localScale.x,transform.position.y);	
+            fixX = distance / 2 - GetComponent<BoxCollider2D>().bounds.size.x;
+            pos = new Vector2(transform.position.x - fixX * transform.localScale.x,transform.position.y);	
             fixDi=10;
         }
         RaycastHit2D[] RayCasts = Physics2D.BoxCastAll(pos, new Vector2(1, fixDi), 0, Vector2.right * transform.localScale.x, distance);

@@ -54,10 +54,10 @@ public class DiscipleEffect : MonoBehaviour {
 	}
 
 	void OnDestroy() {
-		GameObject game = gameObject;
+		GameObject target = gameObject;
 		if (transform.parent.childCount <= 1) {
-			game = transform.parent.gameObject;
+			target = transform.parent.gameObject;
 		}
-		Destroy (game);
+		Destroy (target);
 	}
 }

@@ -31,17 +31,17 @@ public class EffectFX : MonoBehaviour
         rig.velocity = new Vector2(Speed * transform.localScale.x, rig.velocity.y);
         if (DistanceDestroy != 0)
         {
-            var value = transform.position.x;
+            var positionX = transform.position.x;
             if (transform.localScale.x > 0)
             {
-                if(value >= DefPositionX + DistanceDestroy)
+                if(positionX >= DefPositionX + DistanceDestroy)
                 {
                     OnDestroy();
                 }
             }
             else
             {
-                if(value <= DefPositionX - DistanceDestroy)
+                if(positionX <= DefPositionX - DistanceDestroy)
                 {
                     OnDestroy();
                 }

@@ -44,7 +44,7 @@ public class EnemyAuto : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		bool IsLayer = IsEndRoad ();
+		bool AtRoadEnd = IsEndRoad ();
 		bool IsPlayerPosition = HandlePlayerPosition ();
 
 		anim.SetFloat ("Speed", 1);
@@ -59,7 +59,7 @@ public class EnemyAuto : MonoBehaviour {
 			rig.velocity = Vector2.zero;
 		}
 
-		if (IsLayer && !IsPlayerPosition) {
+		if (AtRoadEnd && !IsPlayerPosition) {
 			transform.localScale = new Vector2(- transform.localScale.x, transform.localScale.y);
 		} else if (IsPlayerPosition && eh.CurrentHealth != 0){
 			float Distance = transform.position.x - player.transform.position.x;
@@ -101,8 +101,8 @@ public class EnemyAuto : MonoBehaviour {
 		float Top = LimitTop.position.y - LimitTop.GetComponent<BoxCollider2D> ().bounds.size.y /2;
 		float Bottom = LimitBottom.position.y + LimitBottom.GetComponent<BoxCollider2D> ().bounds.size.y/ 2;
 		if (player != null) {
-			Vector2 LimitPosition = player.transform.position;
-			return LimitPosition.x < Right && LimitPosition.x > Left && LimitPosition.y < Top && LimitPosition.y > Bottom;
+			Vector2 PlayerPosition = player.transform.position;
+			return PlayerPosition.x < Right && PlayerPosition.x > Left && PlayerPosition.y < Top && PlayerPosition.y > Bottom;
 		}
 		return false;
 	}

@@ -64,12 +64,12 @@ public class EnemysHealth : MonoBehaviour {
 				IsDead = true;
 			}
 		}
-		float pos = ((float)CurrentHealth / (float)TotalHealth);
-		if (pos < 0) {
-			pos = 0;
+		float percent = ((float)CurrentHealth / (float)TotalHealth);
+		if (percent < 0) {
+			percent = 0;
 		}
 		
-		HealthBar.localScale = new Vector3 (pos, 1, 1);
+		HealthBar.localScale = new Vector3 (percent, 1, 1);
 	}
 
 	void PlusCoins() {

@@ -61,7 +61,7 @@ public class Enmity1 : MonoBehaviour {
 		{
 			player = false;
 		}
-		bool endpos = IsStart ();
+		bool startpos = IsStart ();
 		if(IsEndPos() && !eh.Trase && !dldb)
 		{
 			if(!Delay_direction)
@@ -81,8 +81,8 @@ public class Enmity1 : MonoBehaviour {
 				{
 				float passx = (transform.position.x);
 				float gotox = (Player.transform.position.x);
-				float calculator = passx-gotox;
-				if(calculator < 0 && Mathf.Abs(passx - gotox) > 0.1f)
+				float distanceX = passx-gotox;
+				if(distanceX < 0 && Mathf.Abs(passx - gotox) > 0.1f)
 				{
 					transform.localScale = new Vector2(-1,1);
 				}
@@ -127,7 +127,7 @@ public class Enmity1 : MonoBehaviour {
 				Speed = transform.localScale.x * DefSpeed;
 			}
 		}
-		if(endpos || eh.hit || dldb)
+		if(startpos || eh.hit || dldb)
 		{
 			Speed = 0;
 		}

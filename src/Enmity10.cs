@@ -81,10 +81,10 @@ public class Enmity10 : MonoBehaviour {
 		GetComponent<EnmitysHealth>().enabled = true;
 		Camera.main.GetComponent<MainCamera>().LeftCamera = false;
 		SetPervent(false,false,true);
-		Rigidbody2D rig = RockWalk.GetComponent<Rigidbody2D>();
-		rig.constraints = RigidbodyConstraints2D.None;
-		rig.constraints = RigidbodyConstraints2D.FreezePositionX;
-		rig.freezeRotation=true;
+		Rigidbody2D rockRig = RockWalk.GetComponent<Rigidbody2D>();
+		rockRig.constraints = RigidbodyConstraints2D.None;
+		rockRig.constraints = RigidbodyConstraints2D.FreezePositionX;
+		rockRig.freezeRotation=true;
 		this.rig.constraints = RigidbodyConstraints2D.FreezePositionX;
 		this.rig.freezeRotation = true;
 		this.rig.gravityScale = 10;

@@ -94,8 +94,8 @@ public class Enmity13 : MonoBehaviour {
 		{
 			float passx = (transform.position.x);
 			float gotox = (Player.position.x);
-			float calculator = passx-gotox;
-			if(calculator > 0 && Mathf.Abs(passx - gotox) > 0.5f)
+			float distanceX = passx-gotox;
+			if(distanceX > 0 && Mathf.Abs(passx - gotox) > 0.5f)
 			{
 				transform.localScale = new Vector2(-1,1);
                 Speed = DefSpeed * -1;

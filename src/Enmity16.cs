@@ -31,8 +31,8 @@ public class Enmity16 : MonoBehaviour {
         obj.GetComponent<Enmity5>().AutoDead = true;
         for (int i = 0; i < 2; i++)
         {
-            float logoX = Random.Range(startX, startX + sizeX);
-             obj = Instantiate(boom, new Vector2(logoX, PosY), boom.transform.rotation) as GameObject;
+            float randomX = Random.Range(startX, startX + sizeX);
+             obj = Instantiate(boom, new Vector2(randomX, PosY), boom.transform.rotation) as GameObject;
             obj.GetComponent<Rigidbody2D>().gravityScale = 10;
             obj.GetComponent<Enmity5>().AutoDead = true;
         }

@@ -85,8 +85,8 @@ public class Enmity3 : MonoBehaviour
             if(Player!=null){
                 float posEnemy=transform.position.x;
                 float posPlayer=Player.transform.position.x;
-                float chase=posEnemy-posPlayer;
-                if(chase<0 && Mathf.Abs(posEnemy-posPlayer)>0.1f){
+                float distanceX=posEnemy-posPlayer;
+                if(distanceX<0 && Mathf.Abs(posEnemy-posPlayer)>0.1f){
                     transform.localScale=new Vector2(1,1);
                 }
                 else{

@@ -30,9 +30,9 @@ public class Enmity4 : MonoBehaviour
     private EnmitysHealth eh;
 
     private bool DelayDirection;
-    private bool cIE;
+    private bool checkTurn;
     private bool chase;
-    private bool checkCl;
+    private bool checkAttack3;
 
     private Coroutine crt;
 
@@ -79,7 +79,7 @@ public class Enmity4 : MonoBehaviour
             chase=false;
             if(crt!=null){
             StopCoroutine(crt);
-            useSpeed=true;checkCl=false;
+            useSpeed=true;checkAttack3=false;
             }
         }
         if(chase){
@@ -104,8 +104,8 @@ public class Enmity4 : MonoBehaviour
         }
         if(IsPos() && !chase){
             if(!DelayDirection){
-                DelayDirection=cIE=true;transform.localScale=new Vector2(transform.localScale.x*-1,1);Speed=DefSpeed*transform.localScale.x;}
-            else if(cIE){StartCoroutine(turnDirection());cIE=false;Speed=0f;ani.SetInteger("Attacks",1);}
+                DelayDirection=checkTurn=true;transform.localScale=new Vector2(transform.localScale.x*-1,1);Speed=DefSpeed*transform.localScale.x;}
+            else if(checkTurn){StartCoroutine(turnDirection());checkTurn=false;Speed=0f;ani.SetInteger("Attacks",1);}
             
         }
         if(hm.currentHealth<=0){checkPlayer=false;}
@@ -113,12 +113,12 @@ public class Enmity4 : MonoBehaviour
             if(crt!=null){
             StopCoroutine(crt);
             }
-            checkCl=false;
+            checkAttack3=false;
             Speed=0;
             if(!eh.hit){ani.SetInteger("Attacks",2);}
         }
         else if(chase && useSpeed && !jobAttack3){
-            if(!checkCl){
+            if(!checkAttack3){
                 crt= StartCoroutine(userAttack3());
             }
             ani.SetInteger("Attacks",0);
@@ -132,9 +132,9 @@ public class Enmity4 : MonoBehaviour
         }
     }
     IEnumerator userAttack3(){
-        checkCl=true;
+        checkAttack3=true;
         yield return new WaitForSeconds(1.5f);
-        checkCl=false;
+        checkAttack3=false;
         useSpeed=false;
         ani.SetInteger("Attacks",1);
         yield return new WaitForSeconds(1.0f);
@@ -166,11 +166,11 @@ public class Enmity4 : MonoBehaviour
         }
     }
     public void HandleAttack1(){
-        float checkSize=transform.localScale.x;
-        GameObject s= Instantiate(Effect_1,new Vector2(Right.position.x+0.8f*checkSize,Right.position.y+0.23f),Right.rotation);
-        s.transform.localScale=s.transform.localScale*checkSize;
-        GameObject cs=s.transform.GetChild(2).gameObject;
-        cs.GetComponent<Rigidbody2D>().velocity= new Vector2(checkSize*50f,0);
+        float direction=transform.localScale.x;
+        GameObject effect= Instantiate(Effect_1,new Vector2(Right.position.x+0.8f*direction,Right.position.y+0.23f),Right.rotation);
+        effect.transform.localScale=effect.transform.localScale*direction;
+        GameObject shot=effect.transform.GetChild(2).gameObject;
+        shot.GetComponent<Rigidbody2D>().velocity= new Vector2(direction*50f,0);
         hitPlayer(17f,30,new Vector2(0,0.1f));
        
     }
@@ -179,11 +179,11 @@ public class Enmity4 : MonoBehaviour
         Audio.Play();
         hitPlayer(1.5f,5,new Vector2(0,0.1f));
     }
-    void hitPlayer(float Distance,int MinusHP,Vector2 v2){
+    void hitPlayer(float Distance,int MinusHP,Vector2 fix){
         RaycastHit2D[] Checks=Physics2D.RaycastAll(transform.position,Vector2.right*transform.localScale.x, Distance);
         for(int i=0;i<Checks.Length;i++){
         if(Checks[i].collider.tag.Equals("Player")){
-            hm.MinusHealth(MinusHP,1.0f*transform.localScale.x,v2,5f);
+            hm.MinusHealth(MinusHP,transform.localScale.x,fix,5f);
             if(!useSpeed){
                 jobAttack3=true;
             }

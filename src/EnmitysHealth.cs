@@ -94,10 +94,10 @@ public class EnmitysHealth : MonoBehaviour {
 
 	public void UpdataBar()
 	{
-		float valuer = (float)CurrentHealth/(float)TotalHealth;
+		float percent = (float)CurrentHealth/(float)TotalHealth;
 		if(bar != null)
 		{
-			bar.transform.localScale = new Vector2(valuer, bar.transform.localScale.y);
+			bar.transform.localScale = new Vector2(percent, bar.transform.localScale.y);
 		}
 	}
 

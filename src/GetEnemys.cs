@@ -12,14 +12,14 @@ public class GetEnemys : MonoBehaviour {
 		{
 			for(int i = 0; i < BQ.transform.childCount; i++)
 			{
-				Transform o =  BQ.transform.GetChild(i);
-				for(int j = 0; j < o.childCount; j++)
+				Transform group =  BQ.transform.GetChild(i);
+				for(int j = 0; j < group.childCount; j++)
 				{
-					GameObject fr = o.GetChild(j).gameObject;
-					string name = fr.name.ToLower();
+					GameObject enemy = group.GetChild(j).gameObject;
+					string name = enemy.name.ToLower();
 					if(!name.Contains("spider") && !name.Contains("fire") && !name.Contains("fire") && !name.Contains("bossbeetle") && !name.Contains("eggalien"))
 					{
-						list.Add(fr);
+						list.Add(enemy);
 					}
 				}
 			}

@@ -6,12 +6,12 @@ public class GetObjs : MonoBehaviour {
 
 	void Awake () {
 		prl = GetComponent<Parallaxing>();
-		List<GameObject> goss = new List<GameObject>();
+		List<GameObject> backgrounds = new List<GameObject>();
 		for(int i = 0; i < transform.childCount; i++)
 		{
-			GameObject fr = transform.GetChild(i).gameObject;
-			goss.Add(fr);
+			GameObject child = transform.GetChild(i).gameObject;
+			backgrounds.Add(child);
 		}
-		prl.backgrounds = goss.ToArray();
+		prl.backgrounds = backgrounds.ToArray();
 	}
 }

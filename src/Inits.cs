@@ -40,8 +40,8 @@ public class inits : MonoBehaviour
             if (Audio != null)
                 Audio.Play();
             Current++;
-            var AC = Instantiate(Obj, transform.position, Quaternion.identity);
-            AC.transform.localScale = new Vector3(transform.localScale.x, 1f, 1f);
+            var copy = Instantiate(Obj, transform.position, Quaternion.identity);
+            copy.transform.localScale = new Vector3(transform.localScale.x, 1f, 1f);
             if (Current == Total)
             {
                 if (Audio == null)

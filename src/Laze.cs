@@ -14,10 +14,10 @@ public class Laze : MonoBehaviour {
 	void Start () {
 		hm = GameObject.Find ("Player").GetComponent<HealthManager> ();
 		for (int i=0; i<transform.childCount; i++) {
-			GameObject My = transform.GetChild(i).gameObject;
-			Lazes.Add(My);
-			Scripts.Add(My.GetComponent<_Laze>());
-			Sprites.Add(My.GetComponent<SpriteRenderer>());
+			GameObject child = transform.GetChild(i).gameObject;
+			Lazes.Add(child);
+			Scripts.Add(child.GetComponent<_Laze>());
+			Sprites.Add(child.GetComponent<SpriteRenderer>());
 		}
 		StartCoroutine (Flicker ());
 	}

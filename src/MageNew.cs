@@ -10,7 +10,7 @@ public class MageNew : MonoBehaviour {
 	private bool IsPlayer;private bool IsCreate;
 	public float TimeCreate = 1f;
 	private bool IsDead;
-	private ArrayList List = new ArrayList();
+	private ArrayList Shots = new ArrayList();
 	// Use this for initialization
 	private float top,bottom,left,right; 
 	void Start () {
@@ -43,10 +43,10 @@ public class MageNew : MonoBehaviour {
 	}
 	void OnCreate()
 	{
-		int random = Random.Range(10, 20);
+		int count = Random.Range(10, 20);
 
-		List.Clear ();
-		for(int i = 0;i < random; i++)
+		Shots.Clear ();
+		for(int i = 0;i < count; i++)
 		{
 			GameObject b = Instantiate(bullet,new Vector2(Random.Range(left,right),Random.Range(bottom,top)),
 				                         bullet.transform.rotation) as GameObject;
@@ -54,16 +54,16 @@ public class MageNew : MonoBehaviour {
 			{
 				b.GetComponent<MageBullet>().IsAudio = true;
 			}
-			List.Add(b);
+			Shots.Add(b);
 		}
 
 		IsCreate = false;
 	}
 	public void IsDamage()
 	{
-		for(int x = 0; x < List.Count; x++)
+		for(int x = 0; x < Shots.Count; x++)
 		{
-			GameObject g = List[x] as GameObject;
+			GameObject g = Shots[x] as GameObject;
 			if(g != null)
 			{
 				MageBullet mb = g.GetComponent<MageBullet>();

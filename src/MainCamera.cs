@@ -12,8 +12,8 @@ public class MainCamera : MonoBehaviour {
 	public int currentCoins;
 	public bool MoveCamera;
 	public Vector2 MovePos=Vector2.zero;
-	float Right;
-	float Left;
+	float MinX;
+	float MaxX;
 	float Top;
 	float Bottom;
 	public bool IsFly;
@@ -22,30 +22,30 @@ public class MainCamera : MonoBehaviour {
 	Vector3 CameraPosition;
 
 	public bool IsShake;
-	float TimeDestroy=0.3f;
+	float ShakeTime=0.3f;
 	float Shake=0.05f;
 	bool ShakeRuning;
 
 	void Start () {
 		player = GameObject.Find("Player").transform;
-		float cameraHalfWidth = Camera.main.orthographicSize;
-		horzExtent = cameraHalfWidth * Screen.width/Screen.height;
+		float cameraHalfHeight = Camera.main.orthographicSize;
+		horzExtent = cameraHalfHeight * Screen.width/Screen.height;
 		if(IsFly){
 			GameObject limits = GameObject.Find("Limit Map");
 			Transform lright = limits.transform.FindChild("Limit Right");
 			Transform lleft = limits.transform.FindChild("Limit Left");
 			Transform ltop = limits.transform.FindChild("Limit Top");
 			Transform lbottom = limits.transform.FindChild("Limit Bottom");
-			Right=lright.transform.position.x+horzExtent+lright.GetComponent<BoxCollider2D>().size.x/2;
-			Left=lleft.transform.position.x-horzExtent-lleft.GetComponent<BoxCollider2D>().size.x/2;
-			Top=ltop.transform.position.y-cameraHalfWidth-ltop.GetComponent<BoxCollider2D>().size.y/2;
-			Bottom=lbottom.transform.position.y+cameraHalfWidth+lbottom.GetComponent<BoxCollider2D>().size.y/2;
+			MinX=lright.transform.position.x+horzExtent+lright.GetComponent<BoxCollider2D>().size.x/2;
+			MaxX=lleft.transform.position.x-horzExtent-lleft.GetComponent<BoxCollider2D>().size.x/2;
+			Top=ltop.transform.position.y-cameraHalfHeight-ltop.GetComponent<BoxCollider2D>().size.y/2;
+			Bottom=lbottom.transform.position.y+cameraHalfHeight+lbottom.GetComponent<BoxCollider2D>().size.y/2;
 			FixPositonY=2f;
 		}else{
 			spriteBounds = GameObject.Find("sky").GetComponentInChildren<SpriteRenderer>();
 			leftBound = horzExtent - spriteBounds.sprite.bounds.size.x / 2;
-			Right=leftBound-7;
-			Left=endmap.position.x - horzExtent;
+			MinX=leftBound-7;
+			MaxX=endmap.position.x - horzExtent;
 			Bottom=0;
 			Top=1.9f;
 		}
@@ -72,18 +72,18 @@ public class MainCamera : MonoBehaviour {
 			if(IsShake){
 				if(!ShakeRuning){
 					ShakeRuning=true;
-					Invoke("StopShake",TimeDestroy);
+					Invoke("StopShake",ShakeTime);
 				}
 				Vector3 ran = Random.insideUnitSphere*Shake;
 				transform.localPosition = CameraPosition+ran;
 			}
 
 			//限制摄像机不能超出Bounds
-			Vector3 NewHero=transform.position;
+			Vector3 Position=transform.position;
 			
-			transform.position = new Vector3(Mathf.Clamp (NewHero.x,Right,Left),
-			                                             Mathf.Clamp (NewHero.y,Bottom,Top),
-			                                             Mathf.Clamp (NewHero.z,-10,-10));
+			transform.position = new Vector3(Mathf.Clamp (Position.x,MinX,MaxX),
+			                                             Mathf.Clamp (Position.y,Bottom,Top),
+			                                             Mathf.Clamp (Position.z,-10,-10));
 		}else{
 			//禁用摄像机移动到指定位置
 			transform.position=new Vector3(MovePos.x,MovePos.y,-10);
@@ -96,8 +96,8 @@ public class MainCamera : MonoBehaviour {
 		ShakeRuning=IsShake=false;
 	}
 
-	public void ShakeCamera(float Shake,float timeDestroy){
-		TimeDestroy=timeDestroy;
+	public void ShakeCamera(float Shake,float shakeTime){
+		ShakeTime=shakeTime;
 		this.Shake=Shake;
 		IsShake=true;
 	}

@@ -22,17 +22,17 @@ public class PlayerCheck : MonoBehaviour {
             return;
         }
 
-        bool IsOpen = false;
+        bool AnyRemaining = false;
 
         foreach (GameObject co in CheckObjs)
         {
             if (co != null)
             {
-                IsOpen = true;
+                AnyRemaining = true;
             }
         }
 
-        if (!IsOpen)
+        if (!AnyRemaining)
         {
             GetComponent<CallHole>().InstanceHole();
             Destroy(GameObject.Find("Boss"));

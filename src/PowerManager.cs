@@ -106,15 +106,15 @@ public class PowerManager : MonoBehaviour
 
     IEnumerator AniMinusPower()
     {
-        int Value = Mathf.Max(1, (CurrentDefPower - CurrentPower) / 20);
+        int step = Mathf.Max(1, (CurrentDefPower - CurrentPower) / 20);
 
         while (IsAniMinus)
         {
             yield return new WaitForSeconds(0.01f);
 
-            if((CurrentDefPower - CurrentPower) >= Value)
+            if((CurrentDefPower - CurrentPower) >= step)
             {
-                CurrentDefPower -= Value;
+                CurrentDefPower -= step;
             }
             else
             {
@@ -134,9 +134,9 @@ public class PowerManager : MonoBehaviour
     }
 
     //Update UI MaxPower
-    public void FxColorBar(bool check)
+    public void FxColorBar(bool isMax)
     {
-        if (check)
+        if (isMax)
         {
             powerbar.color = MaxColor;
             powerbar1.color = MaxColor1;
@@ -264,18 +264,18 @@ public class PowerManager : MonoBehaviour
 
     void SetAnimator()
     {
-        bool check = ctl.IsGround();
-        anim.SetBool("Ground", check);
+        bool isGround = ctl.IsGround();
+        anim.SetBool("Ground", isGround);
         anim.SetFloat("Speed", Mathf.Abs(ctl.Speed));
-        if (ctl.Speed != 0 && check)
+        if (ctl.Speed != 0 && isGround)
         {
             anim.Play("Walk");
         }
-        else if (!check)
+        else if (!isGround)
         {
             anim.Play("Jump");
         }
-        else if (ctl.Speed == 0 && check)
+        else if (ctl.Speed == 0 && isGround)
         {
             anim.Play("Idlea");
         }

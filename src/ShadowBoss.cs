@@ -9,7 +9,7 @@ public class ShadowBoss : MonoBehaviour
 {
     Animator anim;
     public GameObject EffectSkill;
-    float Time = 3;
+    float CloseDelay = 3;
     GameObject Player;
     int CountTime = 5;
     Transform healthBar;
@@ -40,7 +40,7 @@ public class ShadowBoss : MonoBehaviour
             transform.localScale = new Vector2(Player.transform.localScale.x * -1, 1);
             TimeDown.transform.localScale = new Vector3(0.01f * transform.localScale.x, 0.01f);
             StartCoroutine(CreateSkill());
-            Invoke("OnClose", Time);
+            Invoke("OnClose", CloseDelay);
         }
     }
 

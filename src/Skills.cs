@@ -17,13 +17,13 @@ public class Skills : MonoBehaviour {
 	public bool IsDestroy = false;
 	public bool IsPlayerTag = true;
 	private string Nametag = "Player";
-	private bool isPlayer = false;
+	private bool hasHit = false;
     public bool Handle_Attack;
     private Rigidbody2D rig;
     private Animator ani;
     private string EnemysTag;
     public float timeDestroyButtle = 0.02f;
-	private float obj_posx,posx;
+	private float obj_scalex,posx;
 	private DamesManager dm;
 	public bool IsDamage;
 	public bool IsSound;
@@ -40,7 +40,7 @@ public class Skills : MonoBehaviour {
 		}
 
 		if (objScale != null) {
-			obj_posx = objScale.transform.localScale.x;
+			obj_scalex = objScale.transform.localScale.x;
 			posx = transform.position.x;
 		}
         StartCoroutine (AutoDestroy());
@@ -59,7 +59,7 @@ public class Skills : MonoBehaviour {
 			float obj_fixx = Mathf.Abs (transform.position.x - posx);
 			// The x scale is the starting scale plus the distance travelled times fix_scale.
 			// Example: 1 + 2 × 0.5 gives 2.
-			objScale.transform.localScale = new Vector2 (Mathf.Abs(obj_posx + (obj_fixx * fix_scale)),1);
+			objScale.transform.localScale = new Vector2 (Mathf.Abs(obj_scalex + (obj_fixx * fix_scale)),1);
 		}
 	}
 
@@ -77,9 +77,9 @@ public class Skills : MonoBehaviour {
 				}
 			}
 			if (IsDestroy) {
-				// Setting isPlayer cancels the timed removal in AutoDestroy, leaving the outcome
+				// Setting hasHit cancels the timed removal in AutoDestroy, leaving the outcome
 				// to DelayDestroy. Hits with IsDestroy off leave the timer running.
-				isPlayer = true;
+				hasHit = true;
                 StartCoroutine(DelayDestroy(timeDestroyButtle));
 			}
 		}
@@ -105,7 +105,7 @@ public class Skills : MonoBehaviour {
 	
 	IEnumerator AutoDestroy(){
 		yield return new WaitForSeconds (timeDestroy);
-		if (!isPlayer)
+		if (!hasHit)
 			ObjDestroy ();
 	}
 

@@ -10,7 +10,7 @@ public class ThemNgoc : MonoBehaviour
     public GameObject dragonball;
 
     //Bool
-    private bool Check;
+    private bool HasEnemysHealth;
 
     //Is Create
     private bool IsCreate;
@@ -19,12 +19,12 @@ public class ThemNgoc : MonoBehaviour
         eh = GetComponent<EnemysHealth>();
         emh = GetComponent<EnmitysHealth>();
 
-        Check = eh != null;
+        HasEnemysHealth = eh != null;
     }
 
     void Update()
     {
-        if (Check)
+        if (HasEnemysHealth)
         {
             if (eh.CurrentHealth == 0 && !IsCreate)
             {

@@ -194,10 +194,10 @@ public class Upgrade : MonoBehaviour
         // Buttons come back before the roll; on success, UpdateButtonUpgrade disables the upgrade
         // button again once the last star is reached.
         SetEnabledButtons(true, true);
-        // The integer Random.Range excludes 100, so num is 0 to 99; with proportions 30, rolls 0
+        // The integer Random.Range excludes 100, so roll is 0 to 99; with proportions 30, rolls 0
         // to 29 succeed, which is a 30 percent chance.
-        int num = Random.Range(0, 100);
-        if (num < proportions[GetIndexStar()])
+        int roll = Random.Range(0, 100);
+        if (roll < proportions[GetIndexStar()])
         {
             // GetIndexStar()+2 is one above the one-based value GetIndexStar reads back, e.g.
             // index 1 (value 2) stores 3.
@@ -213,13 +213,13 @@ public class Upgrade : MonoBehaviour
         }
     }
 
-    public void SetEnabledButtons(bool b1,bool b2)
+    public void SetEnabledButtons(bool upgrade,bool cancel)
     {
-        UpgradeButton.enabled = b1;
-        if (b1)
+        UpgradeButton.enabled = upgrade;
+        if (upgrade)
             UpgradeButton.GetComponent< Animator>().Rebind();
-        CancelButton.enabled = b2;
-        if (b2)
+        CancelButton.enabled = cancel;
+        if (cancel)
             CancelButton.GetComponent< Animator>().Rebind();
     }
 
@@ -227,10 +227,10 @@ public class Upgrade : MonoBehaviour
     {
         // Bars grow by 0.15 per star index: index 0 gives 0.4 and 0.2, and index 4 gives 1.0 and
         // 0.8.
-        float Scalex = 0.4f + (0.15f * GetIndexStar());
-        float Scalex2 = 0.2f + (0.15f * GetIndexStar());
-        Damages.localScale = new Vector3(Scalex, 1, 1);
-        Critical.localScale = new Vector3(Scalex2, 1, 1);
+        float damageScale = 0.4f + (0.15f * GetIndexStar());
+        float criticalScale = 0.2f + (0.15f * GetIndexStar());
+        Damages.localScale = new Vector3(damageScale, 1, 1);
+        Critical.localScale = new Vector3(criticalScale, 1, 1);
     }
 
     void UpdateButtonUpgrade()
@@ -302,18 +302,18 @@ public class Upgrade : MonoBehaviour
 
     public string OnUpgrade(bool get)
     {
-        int num = Library.StartPlayer(Names[Library.GetCharacter()], 0) - 1;
+        int index = Library.StartPlayer(Names[Library.GetCharacter()], 0) - 1;
         if (get)
-            return "Upgrade rate of " + proportions[num] + "%\n"
-                   + "Price " + Olds[num] + "$";
+            return "Upgrade rate of " + proportions[index] + "%\n"
+                   + "Price " + Olds[index] + "$";
         
         // With too few coins, nothing is charged and the panel never opens.
-        if (Library.GetCoins() < Olds[num])
+        if (Library.GetCoins() < Olds[index])
             MessageBox("you don't have enough coins",1);
         else
         {
             text.gameObject.SetActive(false);
-            Library.SetCoins(-Olds[num]);
+            Library.SetCoins(-Olds[index]);
             UpdateCoins();
             IconAnim.enabled = true;
             panel.SetActive(true);

@@ -135,11 +135,11 @@ public class WitEnemys : MonoBehaviour
                 {
                     IsEqual = false;
                 }
-                x = player.transform.position.y - transform.position.y;
-                if (Mathf.Abs(x) > 0.05f)
+                float y = player.transform.position.y - transform.position.y;
+                if (Mathf.Abs(y) > 0.05f)
                 {
                     rig.constraints = RigidbodyConstraints2D.FreezeRotation;
-                    if (x > 0)
+                    if (y > 0)
                     {
                         Fly = Mathf.Abs(Fly);
                     }

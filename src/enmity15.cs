@@ -12,9 +12,9 @@ public class enmity15 : MonoBehaviour {
 	
 	void Start () {
 		eh = GetComponent<EnmitysHealth>();
-		GameObject oj = GameObject.Find("Player");
-		hm = oj.GetComponent<HealthManager>();
-		Player = oj.transform;
+		GameObject playerObject = GameObject.Find("Player");
+		hm = playerObject.GetComponent<HealthManager>();
+		Player = playerObject.transform;
 	}
 	
 	void Update () {

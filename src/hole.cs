@@ -10,7 +10,7 @@ public class hole : MonoBehaviour {
 	public GameObject Tload;
 	GameObject ctf;
 	public GameObject LevelCleared;
-	GameObject obj;
+	GameObject information;
 	ADS admob;
 	bool IsShow;
 	GameObject panel;
@@ -19,8 +19,8 @@ public class hole : MonoBehaviour {
 		Load = GameObject.Find("Load");
 		Tload = GameObject.Find("Tload");
 		ctf = GameObject.Find("Control Freark");
-		obj = GameObject.Find("Information");
-		LevelCleared = obj.transform.GetChild(obj.transform.childCount - 1).gameObject;
+		information = GameObject.Find("Information");
+		LevelCleared = information.transform.GetChild(information.transform.childCount - 1).gameObject;
 		admob = Camera.main.gameObject.GetComponent<ADS>();
 	}
 
@@ -53,10 +53,10 @@ public class hole : MonoBehaviour {
 	void ShowUILevelCleared()
 	{
 		IsShow = true;
-		GameObject o = GameObject.Find("Player");
-		if(o != null)
+		GameObject player = GameObject.Find("Player");
+		if(player != null)
 		{
-			o.GetComponent<HealthManager>().lockHealth = true;
+			player.GetComponent<HealthManager>().lockHealth = true;
 		}
 		ctf.SetActive(false);
 		LevelCleared.SetActive(true);
@@ -73,7 +73,7 @@ public class hole : MonoBehaviour {
 		}
 		int Coins = Library.GetCoins() - Camera.main.GetComponent<MainCamera>().currentCoins;
 		panel.transform.GetChild(panel.transform.childCount - 1).GetComponent<Text>().text = "Coins : " + string.Format ("{0:00}",Coins);
-		panel.transform.FindChild("Time").GetComponent<Text>().text = "Time : " + obj.GetComponent<Information>().GetTime();
+		panel.transform.FindChild("Time").GetComponent<Text>().text = "Time : " + information.GetComponent<Information>().GetTime();
 	}
 
 	public IEnumerator load()

@@ -65,7 +65,7 @@ public class BossPC : MonoBehaviour {
 				anim.Play("Dead");
 			}
 			
-			if (value < 0 || value == 0) {
+			if (value <= 0) {
 				Audio.Play();
 				BigThunders.gameObject.SetActive(true);
 				IsAttack = true;

@@ -110,7 +110,7 @@ public class Controller : MonoBehaviour
     Text Warning;
     void intDustJump(bool IsParent)
     {
-        float derection =this. transform.localScale.x;
+        float derection = transform.localScale.x;
 
         if (dustJump != null)
         {
@@ -569,7 +569,7 @@ public class Controller : MonoBehaviour
             {
                 wait = WaitAttack5;
             }
-            if (index != 2 && index == 3)
+            if (index == 3)
             {
                 StartCoroutine(WaitAni(0.3f));
             }

@@ -66,7 +66,7 @@ public class Enmity13 : MonoBehaviour {
             float sizeX = Ground.GetComponent<BoxCollider2D>().bounds.size.x;
             float startX = Ground.position.x;
             float PlayerX = Player.position.x;
-            if (startX <= PlayerX & PlayerX < (startX + sizeX))
+            if (startX <= PlayerX && PlayerX < (startX + sizeX))
             {
                 return true;
             }

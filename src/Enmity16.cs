@@ -46,7 +46,7 @@ public class Enmity16 : MonoBehaviour {
             sizeX = ground.GetComponent<BoxCollider2D>().bounds.size.x;
             startX = ground.position.x;
             float PlayerX = Player.transform.position.x;
-            if (startX <= PlayerX & PlayerX < (startX + sizeX))
+            if (startX <= PlayerX && PlayerX < (startX + sizeX))
             {
                 return true;
             }

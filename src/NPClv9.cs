@@ -75,13 +75,13 @@ public class NPClv9 : MonoBehaviour {
 	{
 		if(Islock)
 		{
-			if(CurrentState == 0)
+			if(CurrentState == RigidbodyConstraints2D.None)
 			{
 				CurrentState = rig.constraints;
 			}
 			rig.constraints = RigidbodyConstraints2D.FreezeAll;
 		}else{
-			if(CurrentState != 0)
+			if(CurrentState != RigidbodyConstraints2D.None)
 			{
 				rig.constraints = CurrentState;
 			}else{

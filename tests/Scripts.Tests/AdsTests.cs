@@ -8,7 +8,7 @@ public class AdsTests : PlayerStage
 	static Text Info => Find("Info Plus").GetComponent<Text>();
 
 	[Fact]
-	public void M9_AdsAreRequestedARewardVideoGivesCoinsAndBannersGo()
+	public void AdsAreRequestedARewardVideoGivesCoinsAndBannersGo()
 	{
 		Load("Main Scene");
 		var ads = Find("Admob").GetComponent<ADS>();
@@ -38,7 +38,7 @@ public class AdsTests : PlayerStage
 	}
 
 	[Fact]
-	public void P3_Level13ShowsTheFlyHint()
+	public void Level13ShowsTheFlyHint()
 	{
 		Load("level13");
 		var hint = Label("Information/Warning");
@@ -46,7 +46,7 @@ public class AdsTests : PlayerStage
 	}
 
 	[Fact]
-	public void P8_ContinueRevivesUntilTheRevivalsAreUsed()
+	public void ContinueRevivesUntilTheRevivalsAreUsed()
 	{
 		Library.Myheart = 1;
 		Load("level1");

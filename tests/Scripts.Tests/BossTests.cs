@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Scenes;
 
-// E15-E24: the fighters and bosses, built as their scenes and prefabs hold them on level1 with its player
+// The fighters and bosses, built as their scenes and prefabs hold them on level1 with its player
 // (standing at x 0 on the ground); animation events are sent as SendMessage.
 public class BossTests : Stage
 {

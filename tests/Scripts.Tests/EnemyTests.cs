@@ -4,7 +4,7 @@ using Xunit;
 using static Scenes;
 using static UnityEngine.Host;
 
-// The small enemies E1-E14 on level1's layout with its player, each built as its scene or prefab holds it;
+// The small enemies on level1's layout with its player, each built as its scene or prefab holds it;
 // animation events are SendMessage calls.
 public class EnemyTests : Stage
 {
@@ -58,7 +58,7 @@ public class EnemyTests : Stage
 	}
 
 	[Fact]
-	public void E1WalksPausesAtItsMarkerTurnsHitsInReachAndChases()
+	public void Enmity1WalksPausesAtItsMarkerTurnsHitsInReachAndChases()
 	{
 		var e = Find("Enemy").GetComponent<Enmity1>();
 		Run(0.2f);
@@ -97,7 +97,7 @@ public class EnemyTests : Stage
 	}
 
 	[Fact]
-	public void E2RushesNearThePlayerExplodesOnItOrVanishesAndBirdDeadThrowsItUp()
+	public void Enmity2RushesNearThePlayerExplodesOnItOrVanishesAndBirdDeadThrowsItUp()
 	{
 		var b = Bird(10);
 		Frames(2);
@@ -122,7 +122,7 @@ public class EnemyTests : Stage
 	}
 
 	[Fact]
-	public void E3HopsTowardThePlayerBitesInReachDiesOnDeadGroundAndFrogDead()
+	public void Enmity3HopsTowardThePlayerBitesInReachDiesOnDeadGroundAndFrogDead()
 	{
 		var f = Foe<Enmity3>("Frog", 6, -0.5f, 1);
 		Add<CircleCollider2D>(f.gameObject).isTrigger = true;
@@ -151,7 +151,7 @@ public class EnemyTests : Stage
 	}
 
 	[Fact]
-	public void E4ChargesShootsDashesStopsAtItsEndAndHitsInReach()
+	public void Enmity4ChargesShootsDashesStopsAtItsEndAndHitsInReach()
 	{
 		var shot = Prefab(Obj("Shot"));
 		for (int i = 0; i < 3; i++) Obj("Part", shot.transform);
@@ -194,7 +194,7 @@ public class EnemyTests : Stage
 	}
 
 	[Fact]
-	public void E5ThrownBombExplodesOnThePlayerOrVanishes()
+	public void Enmity6ThrownBombExplodesOnThePlayerOrVanishes()
 	{
 		var t = Add<Enmity6>(Obj("Thrower", null, new Vector2(6, 0)));
 		t.boom = Bomb();
@@ -224,7 +224,7 @@ public class EnemyTests : Stage
 	}
 
 	[Fact]
-	public void E6StopsAndShootsWithinThreeAndChasesBeyond()
+	public void Enmity7StopsAndShootsWithinThreeAndChasesBeyond()
 	{
 		var e = Shooter(6);
 		At(P, 4);
@@ -258,7 +258,7 @@ public class EnemyTests : Stage
 	}
 
 	[Fact]
-	public void E7TentaclesRiseUnderAndBesideThePlayerHurtOnHandleDameAndDeadLowersTheMinion()
+	public void Enmity8TentaclesRiseUnderAndBesideThePlayerHurtOnHandleDameAndDeadLowersTheMinion()
 	{
 		var t = Prefab(Obj("Tentacle"));
 		Box(t, 1, 2, true);
@@ -283,7 +283,7 @@ public class EnemyTests : Stage
 	}
 
 	[Fact]
-	public void E8ZonesHurtWhileThePlayerStaysTheFireIsShownOrTheLaserIsRed()
+	public void DamageZonesHurtWhileThePlayerStaysTheFireIsShownOrTheLaserIsRed()
 	{
 		Build(() =>
 		{
@@ -327,7 +327,7 @@ public class EnemyTests : Stage
 	}
 
 	[Fact]
-	public void E9RunsWithTheDragonThenWaitsAtItsEndShootsAndTurnsTheZonesToGround()
+	public void Enmity10RunsWithTheDragonThenWaitsAtItsEndShootsAndTurnsTheZonesToGround()
 	{
 		int dg = M("DragonGround");
 		var zone = Add<pervent>(Zone("Trap", 0, 10, 2, 2));
@@ -381,7 +381,7 @@ public class EnemyTests : Stage
 	}
 
 	[Fact]
-	public void E10MineExplodesOnTouchAndHurtsOnlyAPlayerStillThere()
+	public void Enmity11MineExplodesOnTouchAndHurtsOnlyAPlayerStillThere()
 	{
 		var a = Mine(3);
 		var b = Mine(6);
@@ -401,7 +401,7 @@ public class EnemyTests : Stage
 	}
 
 	[Fact]
-	public void E11OnAttackHidesTheFiresAndBridgeThenShowsThemInTurn()
+	public void Enmity12OnAttackHidesTheFiresAndBridgeThenShowsThemInTurn()
 	{
 		var e = Add<Enmity12>(Obj("Fire Bridge"));
 		(e.skill, e.bridge) = (Obj("Fires"), Obj("Bridge"));
@@ -417,7 +417,7 @@ public class EnemyTests : Stage
 	}
 
 	[Fact]
-	public void E12TurnsAtItsMarkersFlashesToThePlayerSlamsAndCombos()
+	public void Enmity13TurnsAtItsMarkersFlashesToThePlayerSlamsAndCombos()
 	{
 		var e = Foe<Enmity13>("Brute", 10);
 		(e.Right, e.Bottom, e.Ground, e.Explosion) = (Kid(e, "Right", 0.6f, 0), Kid(e, "Bottom", 0.6f, -1), Area(5, 30), Prefab(Obj("Blast")));
@@ -464,7 +464,7 @@ public class EnemyTests : Stage
 	}
 
 	[Fact]
-	public void E13FallersExplodeHealTheirHostComeBackAndAreReplaced()
+	public void Enmity14FallersExplodeHealTheirHostComeBackAndAreReplaced()
 	{
 		var a = Faller(0);
 		var b = Faller(40);
@@ -496,7 +496,7 @@ public class EnemyTests : Stage
 	}
 
 	[Fact]
-	public void E14DropsThreeBombsOneAboveThePlayerWhileItIsOverTheGround()
+	public void Enmity16DropsThreeBombsOneAboveThePlayerWhileItIsOverTheGround()
 	{
 		var e = Add<Enmity16>(Obj("Bomber"));
 		(e.ground, e.boom) = (Area(-5, 20), Bomb());

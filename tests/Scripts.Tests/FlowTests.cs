@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Scenes;
 
-// L1 to L5: the level's flow and objects, on the example's level layout.
+// The level's flow and objects, on the example's level layout.
 public class FlowTests : Stage
 {
 	internal static GameObject Player => Find("Player");

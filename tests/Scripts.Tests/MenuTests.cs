@@ -22,7 +22,7 @@ public abstract class PlayerStage : Stage
 public class MenuTests : PlayerStage
 {
 	[Fact]
-	public void M1_PanelsOpenOneAtATimeAndExitQuits()
+	public void PanelsOpenOneAtATimeAndExitQuits()
 	{
 		Load("Main Scene");
 		Call("Menu", "OnStore");
@@ -42,7 +42,7 @@ public class MenuTests : PlayerStage
 	}
 
 	[Fact]
-	public void M2_LevelSelectShowsStarsPagesAndLoadsUnlockedLevels()
+	public void LevelSelectShowsStarsPagesAndLoadsUnlockedLevels()
 	{
 		Library.SetStar(1, 3);
 		Library.SetStar(2, 1);
@@ -75,7 +75,7 @@ public class MenuTests : PlayerStage
 	}
 
 	[Fact]
-	public void M3_StoreBuysAndSelectsCharacters()
+	public void StoreBuysAndSelectsCharacters()
 	{
 		Library.SetCoins(1500);
 		Load("Main Scene");
@@ -97,7 +97,7 @@ public class MenuTests : PlayerStage
 	}
 
 	[Fact]
-	public void M4_UpgradeChargesRollsAndStopsAtMaxStar()
+	public void UpgradeChargesRollsAndStopsAtMaxStar()
 	{
 		Library.SetCoins(1500);
 		Load("Main Scene");
@@ -126,7 +126,7 @@ public class MenuTests : PlayerStage
 	}
 
 	[Fact]
-	public void M5toM7_CreditSoundAndRating()
+	public void CreditSoundAndRating()
 	{
 		Load("Main Scene");
 		Call("Credit", "ShowGUI");
@@ -147,7 +147,7 @@ public class MenuTests : PlayerStage
 	}
 
 	[Fact]
-	public void M8_FirstShareOnlyGivesCoinsLater()
+	public void FirstShareOnlyGivesCoinsLater()
 	{
 		Load("Main Scene");
 		Call("Share", "Shares");

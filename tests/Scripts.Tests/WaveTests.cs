@@ -5,7 +5,7 @@ using Xunit;
 using static FlowTests;
 using static Scenes;
 
-// E25 and E26: boss and door conditions and waves, built as a level holds them on the example's layout.
+// Boss and door conditions and waves, built as a level holds them on the example's layout.
 public class WaveTests : Stage
 {
 	static EnemysHealth Foe(string name, Vector2 at = default)

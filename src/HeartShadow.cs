@@ -77,8 +77,8 @@ public class HeartShadow : MonoBehaviour {
             PlayerIndex = 0;
         }
 
-        GameObject a = Instantiate(ShadowBoss, new Vector2(Position.x, Mathf.Clamp(Position.y, limit, 99)), ShadowBoss.transform.rotation) as GameObject;
-        objs.Add(a);
+        GameObject shadow = Instantiate(ShadowBoss, new Vector2(Position.x, Mathf.Clamp(Position.y, limit, 99)), ShadowBoss.transform.rotation) as GameObject;
+        objs.Add(shadow);
         IsCreate = false;
     }
 
